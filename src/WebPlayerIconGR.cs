@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// The GameManager reference is assigned in the Inspector.
+/// </summary>
+public class WebPlayerIconGR : MonoBehaviour {
+
+    public GameManager gameManager;
+
+    void Start () {
+		
+	}
+	
+	void Update () {
+        
+	}
+
+    public void webIconOnClik(){
+	}
+}
