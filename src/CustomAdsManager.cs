@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CrossPromoSimpleJSON;
+using SimpleJSON;
 using System;
 using System.Linq;
 using UnityEngine;

@@ -26,7 +26,12 @@ public class FullScreenCustomAdsManager : MonoBehaviour
 
     public void LoadFullScreenAds()
     {
-        
+        canOpenAds = customAdsManager.CanShowAds();
+        if (canOpenAds)
+        {
+            adsImage.sprite = ButtonCustomAdsManager.LoadAdsSprite(customAdsManager.FullScreenAdsGameName);
+        }
+        gameObject.SetActive(canOpenAds);
     }
 
     /// <summary>
@@ -66,10 +71,12 @@ public class FullScreenCustomAdsManager : MonoBehaviour
 
     public void StartGameOrStore()
     {
+        Application.OpenURL(ButtonCustomAdsManager.StoreUrl + customAdsManager.GetFullScreenGameId());
     }
 
     public void OnCloseAdsClick()
     {
+        gameObject.SetActive(false);
     }
 
     private void ReconnectGameCenter()

@@ -255,6 +255,8 @@ public class IOSGameCenter : MonoBehaviour, IRanking {
     /// </summary>
     private void LoadAchievements()
     {
+        if (loadAchievements == null)
+            loadAchievements = StartCoroutine(AchievementsLoader());
     }
 
     private IEnumerator AchievementsLoader()

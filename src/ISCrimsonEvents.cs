@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CrimsonAnalytics.MicroAnalytics;
+using SelbeDor.MicroAnalytics;
 
 /// <summary>
 /// Receives ad-network mediation callbacks as one string with fields joined by "||". It logs each

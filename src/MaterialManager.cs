@@ -29,6 +29,7 @@ public class MaterialManager : MonoBehaviour
 
     private void CloneToList(Material material, List<Material> materialList)
     {
+        materialList.Add(new Material(material));
     }
 
     private void OnDestroy()

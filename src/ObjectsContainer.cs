@@ -2,52 +2,78 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// This class wraps around objects and allows to reuse them instead of creating new ones each time in order to prevent memory fragmentation
+/// Object pool in which the parent marks the state: under deactiveObjectsContainer is free, under
+/// activeObjectsContainer is in use.
 /// </summary>
 public class ObjectsContainer {
-    private GameObject _prefab;
-    private GameObject _owner;
+	public Transform activeObjectsContainer;
+	public Transform deactiveObjectsContainer;
 
-    private List<GameObject> _spawnedObjects;
-    private List<GameObject> _unusedPowerUps;
+	public GameObject container;
+	public GameObject prefab;
 
+	public List<GameObject> objects;
+	public int defaultObjectsCopy = 20;
 
-    public ObjectsContainer(GameObject prefab, GameObject owner) {
-        _prefab = prefab;
-        _owner = owner;
+	public ObjectsContainer(GameObject original, GameObject parent){
+		prefab = original;
+		container = new GameObject (prefab.name + "_Container");
+		container.transform.parent = parent.transform;
 
-        _spawnedObjects = new List<GameObject>();
-        _unusedPowerUps = new List<GameObject>();
-    }
+		activeObjectsContainer = new GameObject ("activeObjects").transform;
+		deactiveObjectsContainer = new GameObject ("deactiveObjects").transform;
 
+		activeObjectsContainer.parent = container.transform;
+		deactiveObjectsContainer.parent = container.transform;
 
-    public GameObject GetObject() {
-        GameObject obj;
+		createTable ();
+		// createTable must run first so the list exists; fill then adds defaultObjectsCopy (20)
+		// inactive copies.
+		fill ();
+	}
 
-        if (_unusedPowerUps.Count > 0) {
-            obj = _unusedPowerUps[0];
-            _unusedPowerUps.Remove(obj);
+	private void createTable(){
+		objects = new List<GameObject> ();
+	}
 
-            switchPowerUp(obj, true);
-        } else {
-            obj = GameObject.Instantiate(_prefab);
-            _spawnedObjects.Add(obj);
-        }
+	private void fill(){
+		for (int i = 0; i < defaultObjectsCopy; i++) {
+			objects.Add (Object.Instantiate (prefab, Vector3.zero, Quaternion.identity) as GameObject);
+			objects [i].transform.parent = deactiveObjectsContainer;
+			objects [i].SetActive (false);
+		}
+	}
 
-        obj.transform.parent = null;
+	public GameObject GetObject(){
+		GameObject result;
 
-        return obj;
-    }
+		result = findFreeObject ();
 
-    public void ReturnObject(GameObject obj){
-        _unusedPowerUps.Add(obj);
+		result.SetActive (true);
+		return result;
+	}
+        
+	public T GetObjectAs<T>(GameObject prefab) where T: Component{
+		return GetObject ().GetComponent<T> ();
+	}
 
-        switchPowerUp(obj, false);
-    }
+	public void ReturnObject(GameObject obj){
+		// This reparenting is what lets findFreeObject hand the object out again.
+		obj.transform.parent = deactiveObjectsContainer;
+		obj.transform.position = Vector3.zero;
+		obj.SetActive (false);
+	}
 
-    private void switchPowerUp(GameObject pwrUp, bool b){
-        pwrUp.transform.localScale = new Vector3(1, 1, 1);
-        pwrUp.SetActive(b);
-        pwrUp.transform.parent = _owner.transform;
-    }
+	private GameObject findFreeObject(){
+		for (int i = 0; i < objects.Count; i++) {
+			if (objects [i].transform.parent == deactiveObjectsContainer) {
+				objects [i].transform.parent = activeObjectsContainer;
+				return objects [i];
+			}
+		}
+		// With nothing free, a new copy is added at the scene root rather than under
+		// activeObjectsContainer.
+		objects.Add (Object.Instantiate (prefab, Vector3.zero, Quaternion.identity) as GameObject);
+		return objects [objects.Count - 1];
+	}
 }

@@ -35,6 +35,7 @@ public class OneOfButtonsGroup : MonoBehaviour
         set
         {
             PlayerPrefs.SetInt(type.ToString(), value);
+            PlayerPrefs.SetFloat("Steering", value); // what PlayerInput, PlayerControl and PadDetector read
         }
     }
 

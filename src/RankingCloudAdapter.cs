@@ -45,7 +45,7 @@ public class RankingCloudAdapter : Singleton<RankingCloudAdapter>
 
 		GooglePlayConnection instance = SA.Common.Pattern.Singleton<GooglePlayConnection>.Instance;
 
-		p_rankingInstance = this.gameObject.AddComponent<GooglePlay>();
+		p_rankingInstance = this.gameObject.AddComponent<IOSGameCenter>();
 		p_saveGameInstance = this.gameObject.AddComponent<GoogleSaveGame>();
 	}
 

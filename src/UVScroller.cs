@@ -17,5 +17,8 @@ public class UVScroller : MonoBehaviour {
 	}
 
 	void Update(){
+		x += xSpeed * Time.deltaTime;
+		y += ySpeed * Time.deltaTime;
+		GetComponent<Renderer>().material.mainTextureOffset = new Vector2(x, y);
 	}
 }

@@ -1,0 +1,5 @@
+public enum E_Currency
+{
+    Money,
+    Coins
+}

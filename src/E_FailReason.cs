@@ -1,0 +1,6 @@
+public enum E_FailReason
+{
+    NoMoney,
+    NonConsumableAlreadyPurchased,
+    LeveledMax
+}

@@ -1,0 +1,6 @@
+public enum E_ProductType
+{
+    Consumable,
+    NonConsumable,
+    Leveled
+}

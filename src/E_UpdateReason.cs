@@ -1,0 +1,6 @@
+public enum E_UpdateReason
+{
+    Update,
+    BoughtCoins,
+    BoughtMoney
+}

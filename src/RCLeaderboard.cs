@@ -1,0 +1,6 @@
+public enum RCLeaderboard
+{
+    CUBUS,
+    DESERTUM,
+    SPHAERA
+}

@@ -1,0 +1,283 @@
+// Stand-in for the Unity engine: Social and UnityEngine.SocialPlatforms as a local platform (the device's player, best scores and achievement progress kept in <persistentDataPath>/social.json)
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public enum UserScope
+    {
+        Global = 0,
+        FriendsOnly = 1
+    }
+
+    public enum TimeScope
+    {
+        Today = 0,
+        Week = 1,
+        AllTime = 2
+    }
+
+    public struct Range
+    {
+        public int from;
+        public int count;
+
+        public Range(int fromValue, int valueCount)
+        {
+            from = fromValue;
+            count = valueCount;
+        }
+    }
+
+    public interface IUserProfile
+    {
+        string userName { get; }
+        string id { get; }
+    }
+
+    public interface ILocalUser : IUserProfile
+    {
+        bool authenticated { get; }
+        void Authenticate(Action<bool> callback);
+    }
+
+    public interface IScore
+    {
+        string leaderboardID { get; set; }
+        long value { get; set; }
+        string userID { get; }
+        int rank { get; }
+        DateTime date { get; }
+    }
+
+    public interface ILeaderboard
+    {
+        string id { get; set; }
+        UserScope userScope { get; set; }
+        Range range { get; set; }
+        TimeScope timeScope { get; set; }
+        IScore localUserScore { get; }
+        IScore[] scores { get; }
+        bool loading { get; }
+        void LoadScores(Action<bool> callback);
+    }
+
+    public interface IAchievement
+    {
+        string id { get; set; }
+        double percentCompleted { get; set; }
+        bool completed { get; }
+        bool hidden { get; }
+        DateTime lastReportedDate { get; }
+    }
+
+    public interface IAchievementDescription
+    {
+        string id { get; set; }
+        string title { get; }
+        bool hidden { get; }
+    }
+
+    internal sealed class LocalUser : ILocalUser
+    {
+        public string userName { get { return Environment.UserName; } }
+        public string id { get { return "local:" + Environment.UserName; } }
+        public bool authenticated { get; internal set; }
+
+        public void Authenticate(Action<bool> callback)
+        {
+            authenticated = LocalPlatform.signInAvailable;
+            Console.Out.WriteLine(authenticated ? "Social: signed in as " + userName : "Social: sign-in failed");
+            callback?.Invoke(authenticated);
+        }
+    }
+
+    internal sealed class Score : IScore
+    {
+        public string leaderboardID { get; set; }
+        public long value { get; set; }
+        public string userID { get; internal set; }
+        public int rank { get; internal set; }
+        public DateTime date { get; internal set; }
+    }
+
+    internal sealed class Leaderboard : ILeaderboard
+    {
+        public string id { get; set; }
+        public UserScope userScope { get; set; }
+        public Range range { get; set; } = new Range(1, 10);
+        public TimeScope timeScope { get; set; } = TimeScope.AllTime;
+        public IScore localUserScore { get; private set; }
+        public IScore[] scores { get; private set; } = new IScore[0];
+        public bool loading { get { return false; } }
+
+        // The only player here is the local one: rank 1 with a kept score, -1 without.
+        public void LoadScores(Action<bool> callback)
+        {
+            LocalPlatform.Scores.TryGetValue(id ?? string.Empty, out Score kept);
+            bool ok = Social.localUser.authenticated;
+            if (ok && kept != null)
+            {
+                localUserScore = kept;
+                scores = new IScore[] { kept };
+            }
+            else
+            {
+                localUserScore = new Score { leaderboardID = id, userID = Social.localUser.id, rank = -1, date = DateTime.Now };
+                scores = new IScore[0];
+            }
+            callback?.Invoke(ok);
+        }
+    }
+
+    internal sealed class Achievement : IAchievement, IAchievementDescription
+    {
+        public string id { get; set; }
+        public double percentCompleted { get; set; }
+        public bool completed { get { return percentCompleted >= 100.0; } }
+        public bool hidden { get { return false; } }
+        public DateTime lastReportedDate { get; set; }
+        public string title { get { return id; } }
+    }
+
+    internal static class LocalPlatform
+    {
+        internal static bool signInAvailable = true;
+        private static Dictionary<string, Score> scores;
+        private static Dictionary<string, Achievement> achievements;
+
+        private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "social.json"); } }
+
+        internal static Dictionary<string, Score> Scores { get { Load(); return scores; } }
+        internal static Dictionary<string, Achievement> Achievements { get { Load(); return achievements; } }
+
+        internal static void Reload()
+        {
+            scores = null;
+            achievements = null;
+        }
+
+        private class FileData
+        {
+            public Dictionary<string, long> scores { get; set; } = new Dictionary<string, long>();
+            public Dictionary<string, double> achievements { get; set; } = new Dictionary<string, double>();
+        }
+
+        private static void Load()
+        {
+            if (scores != null)
+            {
+                return;
+            }
+            FileData data = File.Exists(FilePath) ? JsonSerializer.Deserialize<FileData>(File.ReadAllText(FilePath)) : new FileData();
+            string user = Social.localUser.id;
+            scores = data.scores.ToDictionary(kv => kv.Key, kv => new Score { leaderboardID = kv.Key, value = kv.Value, userID = user, rank = 1, date = DateTime.Now });
+            achievements = data.achievements.ToDictionary(kv => kv.Key, kv => new Achievement { id = kv.Key, percentCompleted = kv.Value, lastReportedDate = DateTime.Now });
+        }
+
+        internal static void Save()
+        {
+            var data = new FileData
+            {
+                scores = Scores.ToDictionary(kv => kv.Key, kv => kv.Value.value),
+                achievements = Achievements.ToDictionary(kv => kv.Key, kv => kv.Value.percentCompleted)
+            };
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(data, new JsonSerializerOptions { WriteIndented = true }));
+        }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms.GameCenter
+{
+    public class GameCenterPlatform
+    {
+        public static void ShowLeaderboardUI(string leaderboardID, TimeScope timeScope)
+        {
+            LocalPlatform.Scores.TryGetValue(leaderboardID, out Score kept);
+            Console.Out.WriteLine("Leaderboard " + leaderboardID + " (" + timeScope + "): " + (kept != null ? "1. " + Social.localUser.userName + " " + kept.value : "no scores"));
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public static class Social
+    {
+        private static LocalUser user = new LocalUser();
+
+        public static ILocalUser localUser { get { return user; } }
+
+        // Device setting: whether the platform lets the player sign in (on by default).
+        public static void SetSignInAvailable(bool available) { LocalPlatform.signInAvailable = available; }
+
+        // As a fresh start: signed out, kept state read again from its file.
+        internal static void Reload()
+        {
+            user = new LocalUser();
+            LocalPlatform.signInAvailable = true;
+            LocalPlatform.Reload();
+        }
+
+        // The best score per leaderboard is kept.
+        public static void ReportScore(long score, string board, Action<bool> callback)
+        {
+            bool ok = user.authenticated;
+            if (ok)
+            {
+                if (!LocalPlatform.Scores.TryGetValue(board, out Score kept) || score > kept.value)
+                {
+                    LocalPlatform.Scores[board] = new Score { leaderboardID = board, value = score, userID = user.id, rank = 1, date = DateTime.Now };
+                    LocalPlatform.Save();
+                }
+            }
+            callback?.Invoke(ok);
+        }
+
+        // Progress (0..100) is kept per achievement and never goes back.
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            bool ok = user.authenticated;
+            if (ok)
+            {
+                if (!LocalPlatform.Achievements.TryGetValue(achievementID, out Achievement kept))
+                {
+                    kept = new Achievement { id = achievementID };
+                    LocalPlatform.Achievements[achievementID] = kept;
+                }
+                kept.percentCompleted = Math.Max(kept.percentCompleted, Math.Min(progress, 100.0));
+                kept.lastReportedDate = DateTime.Now;
+                LocalPlatform.Save();
+            }
+            callback?.Invoke(ok);
+        }
+
+        public static void LoadAchievements(Action<IAchievement[]> callback)
+        {
+            callback?.Invoke(user.authenticated ? LocalPlatform.Achievements.Values.ToArray<IAchievement>() : new IAchievement[0]);
+        }
+
+        public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback)
+        {
+            callback?.Invoke(user.authenticated ? LocalPlatform.Achievements.Values.ToArray<IAchievementDescription>() : new IAchievementDescription[0]);
+        }
+
+        public static ILeaderboard CreateLeaderboard()
+        {
+            return new Leaderboard();
+        }
+
+        public static void ShowAchievementsUI()
+        {
+            Console.Out.WriteLine("Achievements: " + (LocalPlatform.Achievements.Count == 0 ? "none" : string.Join(", ", LocalPlatform.Achievements.Values.Select(a => a.id + " " + a.percentCompleted.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture) + "%"))));
+        }
+
+        public static void ShowLeaderboardUI()
+        {
+            Console.Out.WriteLine("Leaderboards: " + (LocalPlatform.Scores.Count == 0 ? "none" : string.Join(", ", LocalPlatform.Scores.Values.Select(s => s.leaderboardID + " " + s.value))));
+        }
+    }
+}
