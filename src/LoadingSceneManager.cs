@@ -33,6 +33,9 @@ public class LoadingSceneManager : MonoBehaviour
     
     void Start()
     {
+        AndroidNativeUtility.OnPackageCheckResult += OnPackageCheckResult;
+        countryChecker.OnCountryLoaded += OnCountryCheckerResult;
+        AndroidNativeUtility.Instance.CheckIsPackageInstalled(appPackage);
     }
     
     void Update()

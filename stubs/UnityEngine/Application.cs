@@ -34,7 +34,6 @@ namespace UnityEngine
 
         public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isPlaying { get { return true; } }
 
         // GAME_DATA_PATH or <current dir>/persistent; setting it moves the device data (PlayerPrefs reload from there).
         public static string persistentDataPath

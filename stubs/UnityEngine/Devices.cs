@@ -73,29 +73,21 @@ namespace UnityEngine
 
         public bool isPlaying { get { return m_Playing; } }
 
-        public void Play() { Play(true); }
-
-        public void Play(bool withChildren)
+        // As in Unity, the children's systems play and stop with their parent's.
+        public void Play()
         {
-            foreach (ParticleSystem p in Systems(withChildren))
+            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true))
             {
                 p.m_Playing = true;
             }
         }
 
-        public void Stop() { Stop(true); }
-
-        public void Stop(bool withChildren)
+        public void Stop()
         {
-            foreach (ParticleSystem p in Systems(withChildren))
+            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true))
             {
                 p.m_Playing = false;
             }
-        }
-
-        private IEnumerable<ParticleSystem> Systems(bool withChildren)
-        {
-            return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         }
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
@@ -153,14 +145,6 @@ namespace UnityEngine
                 curveMultiplier = multiplier;
                 this.curve = curve;
             }
-
-            // The value at a normalized time (0..1) of a particle's life.
-            public float Evaluate(float time)
-            {
-                return curve != null ? curve.Evaluate(time) * curveMultiplier : constant;
-            }
-
-            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
     }
 

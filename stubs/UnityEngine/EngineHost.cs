@@ -137,16 +137,7 @@ namespace UnityEngine
         // The object and its children become an asset: no messages, not found, only copied.
         public static void MarkPrefab(GameObject go)
         {
-            foreach (GameObject g in World.Subtree(go))
-            {
-                g.isAsset = true;
-                World.objects.Remove(g);
-                World.createdDuringBuild.Remove(g);
-                foreach (Component c in g.components)
-                {
-                    World.behaviours.Remove(c as MonoBehaviour);
-                }
-            }
+            World.MakeAsset(go);
         }
 
         // As a fresh process start: no objects, the game's static fields at their first values,
@@ -301,6 +292,21 @@ namespace UnityEngine
                 if ((object)mb != null && !mb.awoken && !mb.destroyed && go.activeInHierarchy)
                 {
                     Awaken(mb);
+                }
+            }
+        }
+
+        // An asset and whatever is put under it leave the scene.
+        internal static void MakeAsset(GameObject root)
+        {
+            foreach (GameObject g in Subtree(root))
+            {
+                g.isAsset = true;
+                objects.Remove(g);
+                createdDuringBuild.Remove(g);
+                foreach (Component c in g.components)
+                {
+                    behaviours.Remove(c as MonoBehaviour);
                 }
             }
         }

@@ -20,7 +20,6 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
         public float pressure { get; set; }
         public float maximumPossiblePressure { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum KeyCode
@@ -93,7 +92,7 @@ namespace UnityEngine
         public static void AddTouch(int fingerId, Vector2 position, float pressure = 1f)
         {
             touchList.RemoveAll(t => t.fingerId == fingerId);
-            touchList.Add(new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began, pressure = pressure, maximumPossiblePressure = maxPressure, tapCount = 1 });
+            touchList.Add(new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began, pressure = pressure, maximumPossiblePressure = maxPressure });
             if (touchList.Count == 1)
             {
                 SimulateMouse(position, true);

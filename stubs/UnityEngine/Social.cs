@@ -8,29 +8,11 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum UserScope
-    {
-        Global = 0,
-        FriendsOnly = 1
-    }
-
     public enum TimeScope
     {
         Today = 0,
         Week = 1,
         AllTime = 2
-    }
-
-    public struct Range
-    {
-        public int from;
-        public int count;
-
-        public Range(int fromValue, int valueCount)
-        {
-            from = fromValue;
-            count = valueCount;
-        }
     }
 
     public interface IUserProfile
@@ -49,20 +31,13 @@ namespace UnityEngine.SocialPlatforms
     {
         string leaderboardID { get; set; }
         long value { get; set; }
-        string userID { get; }
         int rank { get; }
-        DateTime date { get; }
     }
 
     public interface ILeaderboard
     {
         string id { get; set; }
-        UserScope userScope { get; set; }
-        Range range { get; set; }
-        TimeScope timeScope { get; set; }
         IScore localUserScore { get; }
-        IScore[] scores { get; }
-        bool loading { get; }
         void LoadScores(Action<bool> callback);
     }
 
@@ -71,15 +46,12 @@ namespace UnityEngine.SocialPlatforms
         string id { get; set; }
         double percentCompleted { get; set; }
         bool completed { get; }
-        bool hidden { get; }
-        DateTime lastReportedDate { get; }
     }
 
     public interface IAchievementDescription
     {
         string id { get; set; }
         string title { get; }
-        bool hidden { get; }
     }
 
     internal sealed class LocalUser : ILocalUser
@@ -100,36 +72,20 @@ namespace UnityEngine.SocialPlatforms
     {
         public string leaderboardID { get; set; }
         public long value { get; set; }
-        public string userID { get; internal set; }
         public int rank { get; internal set; }
-        public DateTime date { get; internal set; }
     }
 
     internal sealed class Leaderboard : ILeaderboard
     {
         public string id { get; set; }
-        public UserScope userScope { get; set; }
-        public Range range { get; set; } = new Range(1, 10);
-        public TimeScope timeScope { get; set; } = TimeScope.AllTime;
         public IScore localUserScore { get; private set; }
-        public IScore[] scores { get; private set; } = new IScore[0];
-        public bool loading { get { return false; } }
 
         // The only player here is the local one: rank 1 with a kept score, -1 without.
         public void LoadScores(Action<bool> callback)
         {
             LocalPlatform.Scores.TryGetValue(id ?? string.Empty, out Score kept);
             bool ok = Social.localUser.authenticated;
-            if (ok && kept != null)
-            {
-                localUserScore = kept;
-                scores = new IScore[] { kept };
-            }
-            else
-            {
-                localUserScore = new Score { leaderboardID = id, userID = Social.localUser.id, rank = -1, date = DateTime.Now };
-                scores = new IScore[0];
-            }
+            localUserScore = ok && kept != null ? kept : new Score { leaderboardID = id, rank = -1 };
             callback?.Invoke(ok);
         }
     }
@@ -139,8 +95,6 @@ namespace UnityEngine.SocialPlatforms
         public string id { get; set; }
         public double percentCompleted { get; set; }
         public bool completed { get { return percentCompleted >= 100.0; } }
-        public bool hidden { get { return false; } }
-        public DateTime lastReportedDate { get; set; }
         public string title { get { return id; } }
     }
 
@@ -174,9 +128,8 @@ namespace UnityEngine.SocialPlatforms
                 return;
             }
             FileData data = File.Exists(FilePath) ? JsonSerializer.Deserialize<FileData>(File.ReadAllText(FilePath)) : new FileData();
-            string user = Social.localUser.id;
-            scores = data.scores.ToDictionary(kv => kv.Key, kv => new Score { leaderboardID = kv.Key, value = kv.Value, userID = user, rank = 1, date = DateTime.Now });
-            achievements = data.achievements.ToDictionary(kv => kv.Key, kv => new Achievement { id = kv.Key, percentCompleted = kv.Value, lastReportedDate = DateTime.Now });
+            scores = data.scores.ToDictionary(kv => kv.Key, kv => new Score { leaderboardID = kv.Key, value = kv.Value, rank = 1 });
+            achievements = data.achievements.ToDictionary(kv => kv.Key, kv => new Achievement { id = kv.Key, percentCompleted = kv.Value });
         }
 
         internal static void Save()
@@ -230,7 +183,7 @@ namespace UnityEngine
             {
                 if (!LocalPlatform.Scores.TryGetValue(board, out Score kept) || score > kept.value)
                 {
-                    LocalPlatform.Scores[board] = new Score { leaderboardID = board, value = score, userID = user.id, rank = 1, date = DateTime.Now };
+                    LocalPlatform.Scores[board] = new Score { leaderboardID = board, value = score, rank = 1 };
                     LocalPlatform.Save();
                 }
             }
@@ -249,7 +202,6 @@ namespace UnityEngine
                     LocalPlatform.Achievements[achievementID] = kept;
                 }
                 kept.percentCompleted = Math.Max(kept.percentCompleted, Math.Min(progress, 100.0));
-                kept.lastReportedDate = DateTime.Now;
                 LocalPlatform.Save();
             }
             callback?.Invoke(ok);

@@ -123,6 +123,10 @@ namespace UnityEngine
                 Vector3 parentScale = (object)parent == null ? Vector3.one : parent.lossyScale;
                 m_LocalScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
             }
+            if ((object)parent != null && parent.gameObject.isAsset && !gameObject.isAsset)
+            {
+                World.MakeAsset(gameObject);
+            }
             World.ApplyActivation(before);
         }
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
@@ -13,30 +12,12 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray())
             {
                 call();
-            }
-        }
-    }
-
-    public class UnityEvent<T0>
-    {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> call in listeners.ToArray())
-            {
-                call(arg0);
             }
         }
     }
@@ -51,8 +32,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public static class RectTransformUtility
@@ -83,9 +62,8 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private string m_Text = string.Empty;
-        public int fontSize = 14;
 
-        public virtual string text
+        public string text
         {
             get { return m_Text; }
             set { m_Text = value ?? string.Empty; }
@@ -122,26 +100,18 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
     }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
         public RectTransform fillRect;
-        public bool wholeNumbers;
         [SerializeField]
         private float m_MinValue;
         [SerializeField]
         private float m_MaxValue = 1f;
         [SerializeField]
         private float m_Value;
-        [SerializeField]
-        private SliderEvent m_OnValueChanged = new SliderEvent();
 
         public float minValue
         {
@@ -163,55 +133,26 @@ namespace UnityEngine.UI
             }
         }
 
+        // Clamped to min..max; the fill stretches from the left to the value.
         public float value
         {
             get { return m_Value; }
             set { Set(value); }
         }
 
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); }
-            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-        }
-
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
-        // Clamped to min..max (rounded with wholeNumbers); the fill stretches to the value; listeners hear a change.
         private void Set(float input)
         {
-            float v = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
-            if (wholeNumbers)
-            {
-                v = Mathf.Round(v);
-            }
+            m_Value = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
             if (fillRect != null)
             {
+                float normalized = Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value);
                 fillRect.anchorMin = new Vector2(0f, fillRect.anchorMin.y);
-                fillRect.anchorMax = new Vector2(normalizedFor(v), fillRect.anchorMax.y);
+                fillRect.anchorMax = new Vector2(normalized, fillRect.anchorMax.y);
             }
-            if (v == m_Value)
-            {
-                return;
-            }
-            m_Value = v;
-            m_OnValueChanged.Invoke(v);
-        }
-
-        private float normalizedFor(float v)
-        {
-            return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, v);
         }
     }
 
     public class ScrollRect : MonoBehaviour
     {
-        public RectTransform content;
-        public bool horizontal = true;
-        public bool vertical = true;
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
         // The url-encoded body, as Unity posts a form without files.
         public byte[] data
         {
@@ -41,8 +39,6 @@ namespace UnityEngine
         private string m_Error;
         private byte[] m_Bytes = new byte[0];
 
-        public string url { get; private set; }
-
         public WWW(string url) : this(url, (byte[])null)
         {
         }
@@ -53,15 +49,13 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData)
         {
-            this.url = url;
-            work = Task.Run(() => Fetch(postData));
+            work = Task.Run(() => Fetch(url, postData));
         }
 
         public bool isDone { get { return done; } }
         public string error { get { return done ? m_Error : null; } }
         public byte[] bytes { get { return done ? m_Bytes : new byte[0]; } }
         public int bytesDownloaded { get { return done ? m_Bytes.Length : 0; } }
-        public float progress { get { return done ? 1f : 0f; } }
 
         public string text
         {
@@ -73,7 +67,7 @@ namespace UnityEngine
             cancel.Cancel();
         }
 
-        private async Task Fetch(byte[] postData)
+        private async Task Fetch(string url, byte[] postData)
         {
             try
             {

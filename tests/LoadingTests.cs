@@ -1,0 +1,23 @@
+using UnityEngine;
+using Xunit;
+
+public class LoadingTests
+{
+    // J1: offline, the country comes from the cached value; a country outside the container's
+    // list (and no package installed) goes to the main scene, one inside it to the ad scene.
+    [Fact]
+    public void OfflineStartUsesCachedCountryToChooseTheScene()
+    {
+        TestKit.StartNew();
+        Assert.True(GameObject.Find("MenuScreen").activeInHierarchy);
+
+        PlayerPrefs.SetString("Country", "US");
+        PlayerPrefs.Save();
+        GameHost.Boot();
+        for (int i = 0; i < 300 && EngineHost.CurrentScene == Scenes.Loading; i++)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(Scenes.InteractiveAd, EngineHost.CurrentScene);
+    }
+}
