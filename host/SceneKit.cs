@@ -25,6 +25,14 @@ public static class SceneKit
         return Obj(name, parent != null ? parent.transform : null, active);
     }
 
+    /// <summary>A UI object: it has a RectTransform.</summary>
+    public static GameObject UIObj(string name, GameObject parent, bool active = true)
+    {
+        GameObject go = Obj(name, parent, active);
+        go.AddComponent<RectTransform>();
+        return go;
+    }
+
     public static GameObject Prefab(string name)
     {
         GameObject go = new GameObject(name);
@@ -41,14 +49,14 @@ public static class SceneKit
 
     public static Text Label(string name, GameObject parent, string text = "")
     {
-        Text label = Obj(name, parent).AddComponent<Text>();
+        Text label = UIObj(name, parent).AddComponent<Text>();
         label.text = text;
         return label;
     }
 
     public static Button Button(string name, GameObject parent, UnityAction onClick = null, bool active = true)
     {
-        Button button = Obj(name, parent, active).AddComponent<Button>();
+        Button button = UIObj(name, parent, active).AddComponent<Button>();
         if (onClick != null)
         {
             button.onClick.AddListener(onClick);
@@ -58,13 +66,13 @@ public static class SceneKit
 
     public static Image Image(string name, GameObject parent)
     {
-        return Obj(name, parent).AddComponent<Image>();
+        return UIObj(name, parent).AddComponent<Image>();
     }
 
     /// <summary>A screen: a panel under the canvas, shown or hidden as a whole.</summary>
     public static GameObject Screen(string name, GameObject canvas, bool active)
     {
-        GameObject screen = Obj(name, canvas, active);
+        GameObject screen = UIObj(name, canvas, active);
         screen.AddComponent<CanvasGroup>();
         return screen;
     }

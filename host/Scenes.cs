@@ -53,7 +53,7 @@ public static partial class Scenes
     private static void BuildMain()
     {
         MainScene s = new MainScene();
-        s.canvas = Obj("Canvas");
+        s.canvas = UIObj("Canvas", (GameObject)null);
         s.canvas.AddComponent<Canvas>();
         s.menuScreen = Screen("MenuScreen", s.canvas, true);
         s.worldSelectionScreen = Screen("WorldSelectionScreen", s.canvas, true);
