@@ -19,6 +19,7 @@ public static class GameHost
     private static readonly Dictionary<Text, string> shownTexts = new Dictionary<Text, string>();
     private static HashSet<GameObject> openScreens = new HashSet<GameObject>();
     private static float nextStatusTime;
+    private static string watchedScene;
 
     /// <summary>As a fresh start of the app: everything reset, then the Loading scene.</summary>
     public static void Boot()
@@ -26,6 +27,7 @@ public static class GameHost
         EngineHost.Reset();
         shownTexts.Clear();
         openScreens.Clear();
+        watchedScene = null;
         GTMJavaPlugins.Register();
         Scenes.Register();
         EngineHost.FrameEnded -= Watch;
@@ -161,6 +163,12 @@ public static class GameHost
 
     private static void Watch()
     {
+        // A scene's first frame ends before its objects' Start: report from the next frame on.
+        if (EngineHost.CurrentScene != watchedScene)
+        {
+            watchedScene = EngineHost.CurrentScene;
+            return;
+        }
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
             string last;

@@ -102,7 +102,7 @@ public class AdAdapter : MonoBehaviour
 
     public void ShowRewardAds(string placement, Action<bool> onFinishCallback)
     {
-
+        m_rewardAds.Show(placement, onFinishCallback);
     }
 
     public void RequestInterstitial()

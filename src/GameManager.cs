@@ -196,7 +196,6 @@ public class GameManager : MonoBehaviour
         instance.menuScreen.SetActive(false);
         instance.resultScreen.SetActive(false);
 
-        instance.player.gameObject.SetActive(true);
         instance.SetPlayerRunning(true);
         instance.player.Reset();
         instance.player.playerCrash.ActivateShadow();
@@ -214,12 +213,13 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The reward ad was watched: the run goes on from a little before the crash.
+    /// The reward ad was watched: the run goes on from a little before the crash, back on the
+    /// track's middle line (a ship that hit a wall from the side would still be in it).
     /// </summary>
     public void OnFullAdShowClick()
     {
         continueScreen.SetActive(false);
-        player.PrepareToContinue(Vector3.forward * continueDistance);
+        player.PrepareToContinue(new Vector3(player.transform.position.x, 0f, continueDistance));
     }
 
     /// <summary>
@@ -260,7 +260,11 @@ public class GameManager : MonoBehaviour
         resultText.text = distance + " m\n" + world.record + " m\n+" + runCredits;
         OnResultScreenWillShow();
         FindObjectOfType<GooglePlayRankingManager>().RefreshRanking(SelectedWorldID, world.record);
+        FindObjectOfType<GooglePlayRankingManager>().OnAchievementNeedSync(false);
 
+        // The ship waits on the menu again, also after an explosion hid it, so a ship model
+        // swapped in from the store starts there before the next run.
+        player.gameObject.SetActive(true);
         resultScreen.SetActive(true);
         menuScreen.SetActive(true);
     }

@@ -141,7 +141,7 @@ public class GoogleSaveGame : MonoBehaviour, ISavedGames
         GP_Snapshot resolved = mSnapshot;
         if (m_conflictResolver != null)
         {
-            resolved = m_conflictResolver(mSnapshot, serverSnapshot);
+            resolved = m_conflictResolver(serverSnapshot, mSnapshot);
         }
 
         // Resolving the conflict

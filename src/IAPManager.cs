@@ -28,6 +28,7 @@ public class IAPManager : MonoBehaviour, IProductEvents
         ProductManager.instance.m_productStoreManager.OnConnectedToStoreEvent += OnConnectedToStore;
         ProductManager.instance.m_productStoreManager.OnPurchaseCancelledEvent += OnPurchaseCancelled;
         ProductManager.instance.m_productStoreManager.OnPurchaseSuccessfulEvent += OnPurchaseSuccessful;
+        ProductManager.instance.m_productStoreManager.OnRestoreTransactionsFinishedEvent += OnRestoreTransactionsFinished;
     }
 
     private void OnDisable()
@@ -35,11 +36,18 @@ public class IAPManager : MonoBehaviour, IProductEvents
         // Remove listeners
         ProductManager.instance.m_productStoreManager.OnConnectedToStoreEvent -= OnConnectedToStore;
         ProductManager.instance.m_productStoreManager.OnPurchaseCancelledEvent -= OnPurchaseCancelled;
+        ProductManager.instance.m_productStoreManager.OnRestoreTransactionsFinishedEvent -= OnRestoreTransactionsFinished;
     }
 
     private void OnConnectedToStore()
     {
         DebugLog("OnConnectedToStore");
+        ProductManager.instance.RequestRestore();
+    }
+
+    private void OnRestoreTransactionsFinished()
+    {
+        DebugLog("OnRestoreTransactionsFinished");
     }
     
     private void OnPurchaseCancelled(string reason)

@@ -72,6 +72,7 @@ public class LevelManager : MonoBehaviour
         }
         nextSectionZ = GameManager.Player.transform.position.z;
         laidSections = 0;
+        TotalDistance = 0;
         UpdateTrack();
     }
 

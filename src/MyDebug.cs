@@ -57,7 +57,7 @@ public class MyDebug : MonoBehaviour
     {
         for (int i = 0; i < GameManager.WorldsInfo.worldItemInfoList.Count; i++)
         {
-            WorldItemInfo tmpWorldItemInfo = GameManager.WorldsInfo.GetWorldItemInfo(i);
+            WorldItemInfo tmpWorldItemInfo = GameManager.WorldsInfo.worldItemInfoList[i];
 
             // Same toggle as credits: 0 or 10001 for each world.
             if (tmpWorldItemInfo.record > 10000)

@@ -35,7 +35,8 @@ public class OneOfButtonsGroup : MonoBehaviour
         set
         {
             PlayerPrefs.SetInt(type.ToString(), value);
-            PlayerPrefs.SetFloat("Steering", value); // what PlayerInput, PlayerControl and PadDetector read
+            // What PlayerInput, PlayerControl and PadDetector read: touch, or else tilt (0 is "not in prefs" here).
+            PlayerPrefs.SetFloat("Steering", value == PlayerInput.TOUCH_INPUT ? PlayerInput.TOUCH_INPUT : PlayerInput.ACCELEROMATR_INPUT);
         }
     }
 

@@ -40,7 +40,8 @@ public class ShipStoreVisual : MonoBehaviour
         foreach (Upgrade upgrade in shipInfo.upgradeList)
         {
             UpgradeInfo upgradeInfo = info.GetUpgradeInfo(upgrade.Type);
-            int level = upgradeInfo.GetCurrentLevel();
+            // A ship not bought yet shows the levels it comes with.
+            int level = Mathf.Max(upgradeInfo.GetCurrentLevel(), upgrade.minLevel);
 
             upgrade.progressBar.SetMinMax(upgrade.minLevel, upgrade.maxLevel);
             upgrade.progressBar.SetBought(level);

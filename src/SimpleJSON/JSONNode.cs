@@ -160,10 +160,14 @@ namespace SimpleJSON
         /// <summary>
         /// Reads one JSON value (object, array, string, number, true, false or null) and throws a
         /// FormatException on malformed text. Numbers and literals keep their text as the value.
+        /// Empty text holds no value: null, as the library answers it.
         /// </summary>
         public static JSONNode Parse(string aJSON)
         {
             int pos = 0;
+            SkipWhite(aJSON, ref pos);
+            if (pos >= aJSON.Length)
+                return null;
             JSONNode result = ParseValue(aJSON, ref pos);
             SkipWhite(aJSON, ref pos);
             if (pos < aJSON.Length)

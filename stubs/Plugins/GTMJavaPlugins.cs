@@ -173,6 +173,12 @@ namespace com.telrenex.gtm
                     }
                 }
             }
+            // A setting for runs and tests: the cross-promo folder on a local server.
+            string crossPromoLink = Environment.GetEnvironmentVariable("GAME_CROSSPROMO_LINK");
+            if (!string.IsNullOrEmpty(crossPromoLink))
+            {
+                constants["CrossPromoLink"] = crossPromoLink;
+            }
             lastRefreshTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         }
 

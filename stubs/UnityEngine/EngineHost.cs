@@ -449,11 +449,15 @@ namespace UnityEngine
 
         internal static void RunDestroys()
         {
-            List<DestroyRequest> due = pendingDestroys.Where(r => r.time <= Time.timeD).ToList();
-            pendingDestroys.RemoveAll(r => r.time <= Time.timeD);
-            foreach (DestroyRequest r in due)
+            // Destroys asked for by OnDestroy are done in the same pass.
+            List<DestroyRequest> due;
+            while ((due = pendingDestroys.Where(r => r.time <= Time.timeD).ToList()).Count > 0)
             {
-                DestroyNow(r.target);
+                pendingDestroys.RemoveAll(r => r.time <= Time.timeD);
+                foreach (DestroyRequest r in due)
+                {
+                    DestroyNow(r.target);
+                }
             }
             Compact();
         }
