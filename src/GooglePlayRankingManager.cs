@@ -35,8 +35,8 @@ public class GooglePlayRankingManager : MonoBehaviour {
 
 
     /// <summary>
-    /// Reports the three world records. A forced sync reports every record above zero and under the
-    /// cap. A non-forced sync reports only records that beat the cached leaderboard score.
+    /// Reports the three world records. A forced sync reports every record under the cap, even a
+    /// zero record. A non-forced sync reports only records that beat the cached leaderboard score.
     /// </summary>
     private void OnScoreNeedSync(bool forceUpdate)
     {
@@ -49,15 +49,15 @@ public class GooglePlayRankingManager : MonoBehaviour {
             // Each check draws a fresh random cap between 60000 and 79999, so a record in that
             // band may be sent on one call and skipped on the next. Records of 80000 or more are
             // never reported from here.
-            if (distanceCUBUS > 0 && distanceCUBUS < UnityEngine.Random.Range(60000, 80000))
+            if (distanceCUBUS < UnityEngine.Random.Range(60000, 80000))
             {
                 RankingCloudAdapter.Instance.p_rankingInstance.ReportScore(RCLeaderboard.CUBUS, distanceCUBUS);
             }
-            if (distanceDESERTUM > 0 && distanceDESERTUM < UnityEngine.Random.Range(60000, 80000))
+            if (distanceDESERTUM < UnityEngine.Random.Range(60000, 80000))
             {
                 RankingCloudAdapter.Instance.p_rankingInstance.ReportScore(RCLeaderboard.DESERTUM, distanceDESERTUM);
             }
-            if (distanceSPHAERĀ > 0 && distanceSPHAERĀ < UnityEngine.Random.Range(60000, 80000))
+            if (distanceSPHAERĀ < UnityEngine.Random.Range(60000, 80000))
             {
                 RankingCloudAdapter.Instance.p_rankingInstance.ReportScore(RCLeaderboard.SPHAERA, distanceSPHAERĀ);
             }

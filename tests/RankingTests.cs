@@ -63,10 +63,9 @@ public class RankingTests
         Assert.Equal(500, World(1).record);
         Assert.Equal(2000, World(2).record);
         Assert.Equal(1, PlayerPrefsAdapter.GetWorldDistanceRank(2));
-        Assert.Equal(0, PlayerPrefsAdapter.GetWorldDistanceRank(3));
     }
 
-    // The first sign-in's forced sync reports the records between zero and the cap.
+    // The first sign-in's forced sync reports every record under the cap, a zero record too.
     [Fact]
     public void ForcedScoreSyncReportsRecordsUnderTheCap()
     {
@@ -77,7 +76,7 @@ public class RankingTests
         GameHost.Wait(2);
         Assert.Equal(59999, BoardScore(1));
         Assert.Null(BoardScore(2));
-        Assert.Null(BoardScore(3));
+        Assert.Equal(0, BoardScore(3));
     }
 
     [Theory]

@@ -1,4 +1,4 @@
-// Stand-in for the ad mediation SDK (CrimsonPlugins.Internal.Ads over Supersonic/ironSource): requested ads load after a short time; a ready reward ad plays and reports whether it was watched to the end.
+// Stand-in for the ad mediation SDK (CrimsonPlugins.Internal.Ads over Supersonic/ironSource): requested ads load after a short time; a ready reward ad plays and reports whether it was watched to the end; mediation events go to the ISCrimsonEvents object.
 using System;
 using UnityEngine;
 
@@ -85,6 +85,9 @@ namespace CrimsonPlugins.Internal.Ads
         private bool playing;
         private Action<bool> onFinished;
 
+        // The mediated network this stand-in plays its ads from.
+        public const string Network = "AdMob";
+
         public bool IsReady { get; private set; }
 
         public void InitializeAndRequest(string adUnitId)
@@ -105,17 +108,43 @@ namespace CrimsonPlugins.Internal.Ads
             playing = IsReady;
             IsReady = false;
             Debug.Log("SuperSonic reward ad " + (playing ? "playing" : "not ready") + ", placement " + (placement ?? "(default)"));
+            if (playing)
+            {
+                SendMediationEvent("OnRewardShow", Network);
+            }
             Invoke("AdEnded", playing ? PlayTime : 0f);
         }
 
         private void AdLoaded()
         {
             IsReady = true;
+            SendMediationEvent("OnRewardStatus", Network + "||1||0");
+        }
+
+        /// <summary>
+        /// The native SDK reports each mediation event to the scene object named ISCrimsonEvents, as
+        /// UnitySendMessage does: fields joined by "||".
+        /// </summary>
+        private static void SendMediationEvent(string method, string fields)
+        {
+            GameObject receiver = GameObject.Find("ISCrimsonEvents");
+            if (receiver != null)
+            {
+                receiver.transform.SendMessage(method, fields, SendMessageOptions.DontRequireReceiver);
+            }
         }
 
         private void AdEnded()
         {
             bool watched = playing && WatchedToEnd;
+            if (playing)
+            {
+                if (watched)
+                {
+                    SendMediationEvent("OnRewardVideoRewarded", Network);
+                }
+                SendMediationEvent("OnRewardClosed", Network);
+            }
             playing = false;
             Action<bool> finished = onFinished;
             onFinished = null;
