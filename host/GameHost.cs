@@ -19,6 +19,7 @@ public static class GameHost
     private static readonly Dictionary<Text, string> shownTexts = new Dictionary<Text, string>();
     private static HashSet<GameObject> openScreens = new HashSet<GameObject>();
     private static float nextStatusTime;
+    private static bool quit;
     private static string watchedScene;
 
     /// <summary>As a fresh start of the app: everything reset, then the Loading scene.</summary>
@@ -32,19 +33,26 @@ public static class GameHost
         Scenes.Register();
         EngineHost.FrameEnded -= Watch;
         EngineHost.FrameEnded += Watch;
+        quit = false;
+        Application.quitting -= OnQuitting;
+        Application.quitting += OnQuitting;
         EngineHost.LoadScene(Scenes.Loading);
     }
 
+    /// <summary>The app is closed (quit line or end of input), unless the game quit itself.</summary>
     public static void Stop()
     {
-        PlayerPrefs.Save();
+        if (!quit)
+        {
+            Application.Quit();
+        }
     }
 
     /// <summary>Runs frames for that many seconds of game time (at real pace when RealTime).</summary>
     public static void Wait(float seconds)
     {
         float end = Time.unscaledTime + seconds;
-        while (Time.unscaledTime < end - 0.0001f)
+        while (Time.unscaledTime < end - 0.0001f && !quit)
         {
             DateTime started = DateTime.UtcNow;
             EngineHost.Step();
@@ -59,7 +67,12 @@ public static class GameHost
         }
     }
 
-    /// <summary>Does one input line; false on quit.</summary>
+    private static void OnQuitting()
+    {
+        quit = true;
+    }
+
+    /// <summary>Does one input line; false on quit, or once the game quit itself.</summary>
     public static bool Command(string line)
     {
         string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -75,7 +88,7 @@ public static class GameHost
                     return false;
                 case "wait":
                     Wait(Number(words, 1));
-                    return true;
+                    return !quit;
                 case "touch":
                     if (Input.touchCount > 0)
                     {
@@ -114,7 +127,7 @@ public static class GameHost
         {
             Out.WriteLine("? malformed input line: " + line);
         }
-        return true;
+        return !quit;
     }
 
     /// <summary>pad connect|disconnect, pad axis VALUE AXIS NAME, pad press|release KEYCODE.</summary>

@@ -113,5 +113,10 @@ public static partial class Scenes
         Button("PressureAddButton", debugCanvas, touch3D.Add);
         Button("PressureSubButton", debugCanvas, touch3D.Sub);
         Button("SwitchSteerButton", debugCanvas, touch3D.SwitchSteer);
+
+        // The tag manager's test screen: remote-config and data-layer values; Escape quits.
+        GameObject gtmTest = Screen("GTMTestScreen", debugCanvas, false);
+        gtmTest.AddComponent<GTMTest>().text = Label("GTMTestText", gtmTest);
+        Button("GTMTestButton", debugCanvas, () => gtmTest.SetActive(true));
     }
 }

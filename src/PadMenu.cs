@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Marks the in-game menu that a pad drives (PlayerInput.GameMenu). The first commit calls no
-/// member of its own.
+/// Marks the in-game menu that a pad drives (PlayerInput.GameMenu).
 /// </summary>
 public class PadMenu : MonoBehaviour
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the pad for pad button scripts (PadButtonClick.pw). The first commit calls no member of
-/// its own.
+/// Holds the pad for pad button scripts (PadButtonClick.pw).
 /// </summary>
 public class PadWrapper : MonoBehaviour
 {

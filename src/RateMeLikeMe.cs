@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The rate-and-like prompt. DebugMode sets m_showAlways in debug builds; the first commit calls no
-/// other member of its own.
+/// The rate-and-like prompt. DebugMode sets m_showAlways in debug builds.
 /// </summary>
 public class RateMeLikeMe : MonoBehaviour
 {

@@ -126,10 +126,12 @@ namespace UnityEngine
             Console.Out.WriteLine("OpenURL: " + url);
         }
 
-        // As on the device: PlayerPrefs are written, then the host is told to stop.
+        // As on the device: the scripts hear OnApplicationQuit, PlayerPrefs are written, then the
+        // host is told to stop.
         public static void Quit()
         {
             Console.Out.WriteLine("Application.Quit");
+            World.Broadcast("OnApplicationQuit");
             PlayerPrefs.Save();
             quitting?.Invoke();
         }
