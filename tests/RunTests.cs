@@ -4,14 +4,6 @@ using Xunit;
 
 public class RunTests
 {
-    /// <summary>From the menu: world select, a tap on the centred world (CUBUS) starts the run.</summary>
-    public static void StartRun()
-    {
-        TestKit.StartNew();
-        TestKit.Do("click PlayButton", "touch 960 540", "release");
-        Assert.Equal(GameManager.GameState.Playing, GameManager.CurrentState);
-    }
-
     /// <summary>A pickup from the pool just ahead of the ship, then a moment to fly into it.</summary>
     public static GameObject Collect(UpgradeEnum type)
     {
@@ -40,7 +32,7 @@ public class RunTests
     [Fact]
     public void RunMovesShipWithTouchAndLaysSectionsWithPickups()
     {
-        StartRun();
+        TestKit.StartRun();
         Assert.Equal(1, GameManager.SelectedWorldID);
         EngineHost.Run(3f);
         Assert.True(GameManager.CurrentDistance >= 25);
@@ -66,7 +58,7 @@ public class RunTests
     [Fact]
     public void PickupsChangeCreditsMultiplierAndEnergy()
     {
-        StartRun();
+        TestKit.StartRun();
         ClearTrack();
         int credits = GameManager.TotalCredits;
 
@@ -90,7 +82,7 @@ public class RunTests
     [Fact]
     public void MultiplierCapsAtSixAndEndsWithItsTimer()
     {
-        StartRun();
+        TestKit.StartRun();
         ClearTrack();
         for (int i = 0; i < 7; i++)
         {
@@ -123,7 +115,7 @@ public class RunTests
     [Fact]
     public void SteeringFollowsTheChosenInput()
     {
-        StartRun();
+        TestKit.StartRun();
         EngineHost.Run(3f);
         TestKit.Do("touch 1500 900");
         EngineHost.Run(1f);

@@ -46,6 +46,14 @@ public static class TestKit
         Start();
     }
 
+    /// <summary>From the menu: world select, a tap on the centred world (CUBUS) starts the run.</summary>
+    public static void StartRun()
+    {
+        TestKit.StartNew();
+        TestKit.Do("click PlayButton", "touch 960 540", "release");
+        Assert.Equal(GameManager.GameState.Playing, GameManager.CurrentState);
+    }
+
     public static void Do(params string[] lines)
     {
         foreach (string line in lines)

@@ -167,7 +167,7 @@ namespace UnityEngine
         }
 
         // Registers the C# stand-in that answers for a Java class name.
-        public static void Register(string javaClassName, Type standIn)
+        public static new void Register(string javaClassName, Type standIn)
         {
             AndroidJavaObject.Register(javaClassName, standIn);
         }
