@@ -52,7 +52,7 @@ public class ShipStoreManager : MonoBehaviour
     /// <summary>
     /// The selected ship's model goes to the player and its upgrade levels to the multipliers.
     /// </summary>
-    public void ApplySelectedShip()
+    private void ApplySelectedShip()
     {
         ShipEnum selected = GameManager.ShipsInfo.selectedShip;
         ShipStoreInteraction ship = shipList.Find(x => x.shipEnum == selected);

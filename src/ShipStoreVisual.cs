@@ -17,7 +17,6 @@ public class ShipStoreVisual : MonoBehaviour
     [Tooltip("Shown on an upgrade's button when its next level can be bought; PadMenuShipStore expects the name store_shipSkil_buyButton")]
     public Sprite buyUpgradeSprite;
     public Sprite disabledUpgradeSprite;
-    public string maxLevelText = "MAX";
 
     private ShipStoreInteraction shipStoreInteraction;
     private ShipInfo shipInfo;
@@ -46,7 +45,7 @@ public class ShipStoreVisual : MonoBehaviour
             upgrade.progressBar.SetMinMax(upgrade.minLevel, upgrade.maxLevel);
             upgrade.progressBar.SetBought(level);
 
-            upgrade.priceText.text = level < upgrade.maxLevel ? upgrade.GetPrice(level).ToString() : maxLevelText;
+            upgrade.priceText.text = level < upgrade.maxLevel ? upgrade.GetPrice(level).ToString() : "MAX";
 
             bool canBuy = shipStoreInteraction.CanBuyUpgrade(info, upgrade, upgradeInfo);
             upgrade.buyButton.GetComponent<Image>().sprite = canBuy ? buyUpgradeSprite : disabledUpgradeSprite;

@@ -43,10 +43,7 @@ public class ShopScroll : MonoBehaviour
                 dragging = true;
                 snapTarget = null;
                 lastTouchX = touch.position.x;
-                if (buttonScrollable != null)
-                {
-                    buttonScrollable.StartDrag();
-                }
+                buttonScrollable.StartDrag();
             }
             else if (dragging)
             {
@@ -79,10 +76,7 @@ public class ShopScroll : MonoBehaviour
     {
         dragging = false;
         snapTarget = GetClosestItem();
-        if (buttonScrollable != null)
-        {
-            buttonScrollable.EndDrag();
-        }
+        buttonScrollable.EndDrag();
     }
 
     public RectTransform GetClosestItem()
@@ -113,10 +107,6 @@ public class ShopScroll : MonoBehaviour
     /// </summary>
     public float GetDistanceFactorOfClosestItem()
     {
-        if (itemList.Count < 2)
-        {
-            return 0;
-        }
         float halfSpacing = Mathf.Abs(itemList[1].position.x - itemList[0].position.x) / 2;
         return GetDistance(GetClosestItem()) / halfSpacing;
     }

@@ -69,6 +69,19 @@ public class CrashTests
         Assert.Equal(500, Cubus.record);
     }
 
+    // An ad closed before its end gives no continue: the run ends.
+    [Fact]
+    public void AdClosedEarlyEndsTheRun()
+    {
+        StartRun(500);
+        CrashAt(250);
+        SuperSonicRewardAd.WatchedToEnd = false;
+        GameHost.Click("AdButton");
+        EngineHost.Run(SuperSonicRewardAd.PlayTime + 0.1f);
+        Assert.False(ContinueOffered);
+        Assert.Equal(GameManager.GameState.MENU, GameManager.CurrentState);
+    }
+
     // AdAdapter's rules: no pad, once a run, a ready ad, and a distance short of the record that
     // is past 1000 m, or past 200 m and 30% of the record.
     [Theory]

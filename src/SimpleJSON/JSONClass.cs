@@ -30,31 +30,6 @@ namespace SimpleJSON
             m_Dict[aKey] = aItem;
         }
 
-        public override JSONNode Remove(int aIndex)
-        {
-            if (aIndex < 0 || aIndex >= m_Dict.Count)
-                return null;
-            return Remove(m_Dict.ElementAt(aIndex).Value);
-        }
-
-        public override JSONNode Remove(JSONNode aNode)
-        {
-            foreach (KeyValuePair<string, JSONNode> pair in m_Dict)
-            {
-                if (ReferenceEquals(pair.Value, aNode))
-                {
-                    m_Dict.Remove(pair.Key);
-                    break;
-                }
-            }
-            return aNode;
-        }
-
-        public override IEnumerable<JSONNode> Childs
-        {
-            get { return m_Dict.Values; }
-        }
-
         public override string ToString()
         {
             return "{ " + string.Join(", ", m_Dict.Select(p => "\"" + Escape(p.Key) + "\" : " + p.Value.ToString())) + " }";

@@ -99,16 +99,6 @@ namespace SimpleJSON
             aWriter.Write(Value);
         }
 
-        public static implicit operator JSONNode(string s)
-        {
-            return new JSONData(s);
-        }
-
-        public static implicit operator string(JSONNode d)
-        {
-            return d == null ? null : d.Value;
-        }
-
         // A lazy placeholder stands for a missing node, so it equals null.
         public static bool operator ==(JSONNode a, object b)
         {

@@ -16,19 +16,15 @@ namespace SimpleTween
             this.duration = duration;
         }
 
-        public bool IsFinished
-        {
-            get { return elapsed >= duration; }
-        }
-
         /// <summary>
         /// Returns true once the tween has reached its end value.
         /// </summary>
         public bool Step(float deltaTime)
         {
             elapsed += deltaTime;
-            SetValue(IsFinished ? 1f : elapsed / duration);
-            return IsFinished;
+            bool finished = elapsed >= duration;
+            SetValue(finished ? 1f : elapsed / duration);
+            return finished;
         }
 
         protected abstract void SetValue(float blend);

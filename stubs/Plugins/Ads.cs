@@ -24,7 +24,7 @@ namespace CrimsonPlugins.Internal.Ads
     public class SuperSonicObject : MonoBehaviour, IAdEvents
     {
         // Seconds of game time an ad takes to load.
-        public const float LoadTime = 1f;
+        private const float LoadTime = 1f;
 
         private bool interstitialLoaded;
         private bool bannerLoaded;
@@ -74,10 +74,10 @@ namespace CrimsonPlugins.Internal.Ads
 
     public class SuperSonicRewardAd : MonoBehaviour, IRewardAd
     {
-        // Whether the player watches a shown reward ad to the end; the host or a test may flip it.
+        // Whether the player watches a shown reward ad to the end; a test may close it early.
         public static bool WatchedToEnd = true;
 
-        public const float LoadTime = 1f;
+        private const float LoadTime = 1f;
         // Seconds of game time the ad plays.
         public const float PlayTime = 2f;
 
@@ -86,7 +86,7 @@ namespace CrimsonPlugins.Internal.Ads
         private Action<bool> onFinished;
 
         // The mediated network this stand-in plays its ads from.
-        public const string Network = "AdMob";
+        private const string Network = "AdMob";
 
         public bool IsReady { get; private set; }
 
@@ -139,10 +139,7 @@ namespace CrimsonPlugins.Internal.Ads
             bool watched = playing && WatchedToEnd;
             if (playing)
             {
-                if (watched)
-                {
-                    SendMediationEvent("OnRewardVideoRewarded", Network);
-                }
+                SendMediationEvent("OnRewardVideoRewarded", Network);
                 SendMediationEvent("OnRewardClosed", Network);
             }
             playing = false;

@@ -54,10 +54,10 @@ public class AndroidInventory
 
 public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidInAppPurchaseManager>
 {
-    public const int BILLING_RESPONSE_RESULT_OK = 0;
-    public const int BILLING_RESPONSE_RESULT_USER_CANCELED = 1;
-    public const int BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE = 3;
-    public const int BILLING_RESPONSE_RESULT_ITEM_UNAVAILABLE = 4;
+    internal const int BILLING_RESPONSE_RESULT_OK = 0;
+    private const int BILLING_RESPONSE_RESULT_USER_CANCELED = 1;
+    private const int BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE = 3;
+    private const int BILLING_RESPONSE_RESULT_ITEM_UNAVAILABLE = 4;
 
     public static event Action<BillingResult> ActionBillingSetupFinished = delegate { };
     public static event Action<BillingResult> ActionRetrieveProducsFinished = delegate { };

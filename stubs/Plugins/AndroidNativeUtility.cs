@@ -8,19 +8,15 @@ public class AN_PackageCheckResult : SA.Common.Models.Result
 {
     public AN_PackageCheckResult(string packageName, bool installed) : base(installed ? null : "Package not installed: " + packageName)
     {
-        PackageName = packageName;
     }
-
-    public string PackageName { get; private set; }
 }
 
 public class AndroidNativeUtility : SA.Common.Pattern.Singleton<AndroidNativeUtility>
 {
     public static event Action<AN_PackageCheckResult> OnPackageCheckResult = delegate { };
 
-    // Packages installed on this device: none, unless env GAME_INSTALLED_PACKAGES (comma list)
-    // or the host lists them here.
-    public static List<string> InstalledPackages = (Environment.GetEnvironmentVariable("GAME_INSTALLED_PACKAGES") ?? "")
+    // Packages installed on this device: none, unless env GAME_INSTALLED_PACKAGES (comma list) lists them.
+    private static List<string> InstalledPackages = (Environment.GetEnvironmentVariable("GAME_INSTALLED_PACKAGES") ?? "")
         .Split(',').Select(p => p.Trim()).Where(p => p.Length > 0).ToList();
 
     public void CheckIsPackageInstalled(string packageName)

@@ -17,15 +17,12 @@ public class GooglePlayConnection : SA.Common.Pattern.Singleton<GooglePlayConnec
 
 public class GooglePlayResult
 {
-    public GooglePlayResult(bool success, string message)
+    public GooglePlayResult(bool success)
     {
         isSuccess = success;
-        Message = message;
     }
 
     public bool isSuccess { get; private set; }
-
-    public string Message { get; private set; }
 }
 
 public class GP_SnapshotMeta
@@ -45,7 +42,7 @@ public class GP_Snapshot
 
 public class GP_SpanshotLoadResult : GooglePlayResult
 {
-    public GP_SpanshotLoadResult(bool success, string message, GP_Snapshot snapshot) : base(success, message)
+    public GP_SpanshotLoadResult(bool success, GP_Snapshot snapshot) : base(success)
     {
         Snapshot = snapshot;
     }
@@ -86,7 +83,7 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
 
     // Folder holding the snapshots (the cloud). Unset: env GAME_SAVEDGAMES_PATH, else "savedgames"
     // beside the persistent data folder, so a wipe of the device data leaves them.
-    public static string SavedGamesFolder = Environment.GetEnvironmentVariable("GAME_SAVEDGAMES_PATH");
+    private static string SavedGamesFolder = Environment.GetEnvironmentVariable("GAME_SAVEDGAMES_PATH");
 
     private List<GP_SnapshotMeta> availableGameSaves = new List<GP_SnapshotMeta>();
 
@@ -125,7 +122,7 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
                     .OrderByDescending(meta => meta.LastModified)
                     .ToList();
             }
-            ActionAvailableGameSavesLoaded(new GooglePlayResult(true, availableGameSaves.Count + " snapshots"));
+            ActionAvailableGameSavesLoaded(new GooglePlayResult(true));
         });
     }
 
@@ -136,12 +133,12 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
             string file = SnapshotFile(name);
             if (!File.Exists(file))
             {
-                ActionGameSaveLoaded(new GP_SpanshotLoadResult(false, "Snapshot not found: " + name, null));
+                ActionGameSaveLoaded(new GP_SpanshotLoadResult(false, null));
                 return;
             }
             GP_Snapshot snapshot = ReadStored(file);
             MarkSeen(name, snapshot.meta.Revision);
-            ActionGameSaveLoaded(new GP_SpanshotLoadResult(true, "Snapshot loaded", snapshot));
+            ActionGameSaveLoaded(new GP_SpanshotLoadResult(true, snapshot));
         });
     }
 
@@ -191,7 +188,7 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
         };
         File.WriteAllText(file, JsonSerializer.Serialize(stored));
         MarkSeen(name, revision);
-        ActionGameSaveResult(new GP_SpanshotLoadResult(true, "Snapshot saved", snapshot));
+        ActionGameSaveResult(new GP_SpanshotLoadResult(true, snapshot));
     }
 
     private static string SnapshotFile(string name)

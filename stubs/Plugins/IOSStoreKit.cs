@@ -9,8 +9,7 @@ namespace SA.IOSNative.StoreKit
     {
         Purchased,
         Restored,
-        Failed,
-        Deferred
+        Failed
     }
 
     public enum TransactionErrorCode

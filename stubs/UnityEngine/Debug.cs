@@ -40,10 +40,5 @@ namespace UnityEngine
         {
             Console.Out.WriteLine("Error: " + Text(message));
         }
-
-        public static void LogException(Exception exception)
-        {
-            Console.Out.WriteLine("Exception: " + exception);
-        }
     }
 }

@@ -1,30 +1,21 @@
 // Stand-in for the Unity engine: device-side components and assets (vibration, audio, particles, renderers, materials, textures, sprites, camera, render settings, gizmos, text assets); they keep their values, nothing is drawn or played
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
     public static class Handheld
     {
-        // How many times the device vibrated (the host and tests read it).
-        public static int vibrationCount { get; private set; }
-
         public static void Vibrate()
         {
-            vibrationCount++;
             Console.Out.WriteLine("Vibrate");
         }
     }
 
     public static class SystemInfo
     {
-        private static int memory = (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
-
-        // Megabytes of memory: this machine's unless the host sets the device's.
-        public static int systemMemorySize { get { return memory; } }
-
-        public static void SetSystemMemorySize(int megabytes) { memory = megabytes; }
+        // Megabytes of memory: this machine's.
+        public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
     }
 
     public static class QualitySettings
@@ -32,19 +23,13 @@ namespace UnityEngine
         private static int level;
 
         public static void SetQualityLevel(int index) { level = index; }
-
-        public static int GetQualityLevel() { return level; }
     }
 
     public sealed class AudioClip : Object
     {
-        private float m_Length;
-
-        public float length { get { return m_Length; } }
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, m_Length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name };
         }
     }
 
@@ -206,36 +191,28 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Color color = Color.white;
-        public Texture mainTexture;
         public Vector2 mainTextureOffset;
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             name = shader != null ? shader.name : string.Empty;
         }
 
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
             color = source.color;
-            mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
         }
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; protected set; }
-        public virtual int height { get; protected set; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         private static Texture2D black;
+
+        public int width { get; private set; }
+        public int height { get; private set; }
 
         public Texture2D(int width, int height)
         {
@@ -309,26 +286,21 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(rect.width * pivot.x, rect.height * pivot.y) };
+            return new Sprite { texture = texture };
         }
     }
 
     public class TextAsset : Object
     {
-        private readonly byte[] m_Bytes;
-
         public TextAsset(string text)
         {
-            m_Bytes = Encoding.UTF8.GetBytes(text ?? string.Empty);
+            this.text = text ?? string.Empty;
         }
 
-        public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
-        public byte[] bytes { get { return m_Bytes; } }
+        public string text { get; private set; }
     }
 
     public class Camera : Behaviour

@@ -63,7 +63,7 @@ namespace UnityEngine
             World.createdDuringBuild.Clear();
         }
 
-        public static void LoadSceneAtEndOfFrame(string name)
+        internal static void LoadSceneAtEndOfFrame(string name)
         {
             pendingScene = name;
         }

@@ -75,11 +75,6 @@ namespace UnityEngine
             World.ApplyActivation(before);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         private void Attach(Component c)
         {
             c.owner = this;

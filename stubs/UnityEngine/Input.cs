@@ -48,18 +48,14 @@ namespace UnityEngine
         private static readonly List<Touch> touchList = new List<Touch>();
         private static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         private static readonly bool[] mouseHeld = new bool[3];
         private static readonly bool[] mouseDown = new bool[3];
         private static readonly bool[] mouseUp = new bool[3];
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static string[] joystickNames = new string[0];
-        private static float maxPressure = 1f;
 
-        // Android reports touch pressure; a setting of the host may turn it off.
-        public static bool touchPressureSupported { get; private set; } = true;
-        // As on the device, the first finger also drives mouse button 0 and mousePosition.
-        public static bool simulateMouseWithTouches { get; set; } = true;
+        // Android reports touch pressure.
+        public static bool touchPressureSupported { get { return true; } }
         public static Vector3 mousePosition { get; private set; }
         public static Vector3 acceleration { get; private set; }
 
@@ -74,7 +70,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
         // No smoothing here: the value is what the host set, as for a digital source.
         public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
@@ -92,15 +87,15 @@ namespace UnityEngine
         public static void AddTouch(int fingerId, Vector2 position, float pressure = 1f)
         {
             touchList.RemoveAll(t => t.fingerId == fingerId);
-            touchList.Add(new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began, pressure = pressure, maximumPossiblePressure = maxPressure });
+            touchList.Add(new Touch { fingerId = fingerId, position = position, phase = TouchPhase.Began, pressure = pressure, maximumPossiblePressure = 1f });
             if (touchList.Count == 1)
             {
                 SimulateMouse(position, true);
             }
         }
 
-        // The finger moves and/or presses harder (phase Moved; a touch that began this frame stays Began).
-        public static void MoveTouch(int fingerId, Vector2 position, float pressure)
+        // The finger moves (phase Moved; a touch that began this frame stays Began).
+        public static void MoveTouch(int fingerId, Vector2 position)
         {
             int i = touchList.FindIndex(t => t.fingerId == fingerId);
             if (i < 0)
@@ -110,7 +105,6 @@ namespace UnityEngine
             Touch t = touchList[i];
             t.deltaPosition += position - t.position;
             t.position = position;
-            t.pressure = pressure;
             if (t.phase != TouchPhase.Began)
             {
                 t.phase = TouchPhase.Moved;
@@ -119,15 +113,6 @@ namespace UnityEngine
             if (i == 0)
             {
                 SimulateMouse(position, null);
-            }
-        }
-
-        public static void MoveTouch(int fingerId, Vector2 position)
-        {
-            int i = touchList.FindIndex(t => t.fingerId == fingerId);
-            if (i >= 0)
-            {
-                MoveTouch(fingerId, position, touchList[i].pressure);
             }
         }
 
@@ -148,13 +133,7 @@ namespace UnityEngine
             }
         }
 
-        public static void SetTouchPressureSupported(bool supported) { touchPressureSupported = supported; }
-
-        public static void SetMaximumPossiblePressure(float value) { maxPressure = value; }
-
-        public static void SetMousePosition(Vector3 position) { mousePosition = position; }
-
-        public static void SetMouseButton(int button, bool pressed)
+        private static void SetMouseButton(int button, bool pressed)
         {
             if (pressed && !mouseHeld[button])
             {
@@ -177,10 +156,7 @@ namespace UnityEngine
 
         public static void ReleaseKey(KeyCode key)
         {
-            if (keysHeld.Remove(key))
-            {
-                keysUp.Add(key);
-            }
+            keysHeld.Remove(key);
         }
 
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
@@ -195,26 +171,19 @@ namespace UnityEngine
             touchList.Clear();
             keysHeld.Clear();
             keysDown.Clear();
-            keysUp.Clear();
             for (int i = 0; i < mouseHeld.Length; i++)
             {
                 mouseHeld[i] = mouseDown[i] = mouseUp[i] = false;
             }
             axes.Clear();
             joystickNames = new string[0];
-            maxPressure = 1f;
-            touchPressureSupported = true;
-            simulateMouseWithTouches = true;
             mousePosition = Vector3.zero;
             acceleration = Vector3.zero;
         }
 
+        // As on the device, the first finger also drives mouse button 0 and mousePosition.
         private static void SimulateMouse(Vector2 position, bool? pressed)
         {
-            if (!simulateMouseWithTouches)
-            {
-                return;
-            }
             mousePosition = position;
             if (pressed.HasValue)
             {
@@ -234,7 +203,6 @@ namespace UnityEngine
                 touchList[i] = t;
             }
             keysDown.Clear();
-            keysUp.Clear();
             for (int i = 0; i < mouseDown.Length; i++)
             {
                 mouseDown[i] = mouseUp[i] = false;

@@ -27,11 +27,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledFlag && gameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -58,11 +53,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             Scheduler.Stop(this, c => c.methodName == methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Scheduler.Stop(this, c => c.routine == routine);
         }
 
         public void StopCoroutine(Coroutine routine)

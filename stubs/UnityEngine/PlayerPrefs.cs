@@ -26,7 +26,7 @@ namespace UnityEngine
         }
 
         // Drops what was not saved and reads the file again (a fresh start, or a moved data folder).
-        public static void Reload()
+        internal static void Reload()
         {
             values = null;
             Social.Reload();

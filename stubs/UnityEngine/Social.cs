@@ -10,18 +10,10 @@ namespace UnityEngine.SocialPlatforms
 {
     public enum TimeScope
     {
-        Today = 0,
-        Week = 1,
         AllTime = 2
     }
 
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         bool authenticated { get; }
         void Authenticate(Action<bool> callback);
@@ -29,7 +21,6 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string leaderboardID { get; set; }
         long value { get; set; }
         int rank { get; }
     }
@@ -41,29 +32,24 @@ namespace UnityEngine.SocialPlatforms
         void LoadScores(Action<bool> callback);
     }
 
+    // The game only counts what it loads.
     public interface IAchievement
     {
-        string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
     }
 
     public interface IAchievementDescription
     {
-        string id { get; set; }
-        string title { get; }
     }
 
     internal sealed class LocalUser : ILocalUser
     {
         public string userName { get { return Environment.UserName; } }
-        public string id { get { return "local:" + Environment.UserName; } }
-        public bool authenticated { get; internal set; }
+        public bool authenticated { get; private set; }
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = LocalPlatform.signInAvailable;
-            Console.Out.WriteLine(authenticated ? "Social: signed in as " + userName : "Social: sign-in failed");
+            authenticated = true;
+            Console.Out.WriteLine("Social: signed in as " + userName);
             callback?.Invoke(authenticated);
         }
     }
@@ -94,13 +80,10 @@ namespace UnityEngine.SocialPlatforms
     {
         public string id { get; set; }
         public double percentCompleted { get; set; }
-        public bool completed { get { return percentCompleted >= 100.0; } }
-        public string title { get { return id; } }
     }
 
     internal static class LocalPlatform
     {
-        internal static bool signInAvailable = true;
         private static Dictionary<string, Score> scores;
         private static Dictionary<string, Achievement> achievements;
 
@@ -151,7 +134,7 @@ namespace UnityEngine.SocialPlatforms.GameCenter
         public static void ShowLeaderboardUI(string leaderboardID, TimeScope timeScope)
         {
             LocalPlatform.Scores.TryGetValue(leaderboardID, out Score kept);
-            Console.Out.WriteLine("Leaderboard " + leaderboardID + " (" + timeScope + "): " + (kept != null ? "1. " + Social.localUser.userName + " " + kept.value : "no scores"));
+            Console.Out.WriteLine("Leaderboard " + leaderboardID + " (" + timeScope + "): " + (kept != null ? "1. " + Environment.UserName + " " + kept.value : "no scores"));
         }
     }
 }
@@ -164,14 +147,10 @@ namespace UnityEngine
 
         public static ILocalUser localUser { get { return user; } }
 
-        // Device setting: whether the platform lets the player sign in (on by default).
-        public static void SetSignInAvailable(bool available) { LocalPlatform.signInAvailable = available; }
-
         // As a fresh start: signed out, kept state read again from its file.
         internal static void Reload()
         {
             user = new LocalUser();
-            LocalPlatform.signInAvailable = true;
             LocalPlatform.Reload();
         }
 

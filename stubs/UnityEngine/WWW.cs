@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: WWW and WWWForm, real HTTP over HttpClient (proxy from HttpClient.DefaultProxy or the proxy environment variables)
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -9,25 +8,9 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
+    // Nothing adds fields to a form here: one is posted with an empty body.
     public class WWWForm
     {
-        private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-
-        // The url-encoded body, as Unity posts a form without files.
-        public byte[] data
-        {
-            get
-            {
-                var parts = new List<string>();
-                foreach (KeyValuePair<string, string> f in fields)
-                {
-                    parts.Add(Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value ?? string.Empty));
-                }
-                return Encoding.UTF8.GetBytes(string.Join("&", parts));
-            }
-        }
     }
 
     // The request runs on a worker; the game polls isDone each frame.
@@ -43,11 +26,11 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, WWWForm form) : this(url, form != null ? form.data : null)
+        public WWW(string url, WWWForm form) : this(url, form != null ? new byte[0] : null)
         {
         }
 
-        public WWW(string url, byte[] postData)
+        private WWW(string url, byte[] postData)
         {
             work = Task.Run(() => Fetch(url, postData));
         }
