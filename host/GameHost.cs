@@ -217,8 +217,9 @@ public static class GameHost
             {
                 nextStatusTime = Time.time + 1f;
                 PlayerEnergy energy = GameManager.Player.GetComponent<PlayerEnergy>();
-                Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "[run] distance {0} m, x {1:0.00}, energy {2:0.00}, coins {3}",
-                    GameManager.CurrentDistance, GameManager.Player.transform.position.x, energy.GetEnergyAmount(), GameManager.TotalCredits));
+                Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "[run] distance {0} m, x {1:0.00}, ship y {2:0.00}, energy {3:0.00}, coins {4}",
+                    GameManager.CurrentDistance, GameManager.Player.transform.position.x, GameManager.Player.playerCrash.shipPosition.transform.position.y,
+                    energy.GetEnergyAmount(), GameManager.TotalCredits));
             }
         }
         else

@@ -154,9 +154,10 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A 200 m section: ground, walls along both sides (the middle lane is clear), four pickup
-    /// points in the middle and an energy point off it; kind 1 adds a pillar that falls toward the
-    /// track, kind 2 blocks whose meshes the activator ahead of the ship turns on.
+    /// A 200 m section: ground, walls along both sides (the middle lane is clear), a row of 60
+    /// pickup points in the middle (more than the most coins a section asks for) and an energy
+    /// point off it; kind 1 adds an invincibility bonus off the middle and a pillar that falls
+    /// toward the track after it, kind 2 blocks whose meshes the activator ahead of the ship turns on.
     /// </summary>
     private static GameObject Section(string name, int kind)
     {
@@ -171,15 +172,27 @@ public static partial class Scenes
         plane.AddComponent<MeshRenderer>().sharedMaterial = groundMaterial;
         Obstacle("WallLeft", section, new Vector3(-32f, 8f, 100f), new Vector3(4f, 16f, 160f));
         Obstacle("WallRight", section, new Vector3(32f, 8f, 100f), new Vector3(4f, 16f, 160f));
-        for (int i = 1; i <= 4; i++)
+        for (int i = 0; i < 60; i++)
         {
-            Obj("PowerupSpawnPoint", section).AddComponent<PowerupSpawnPoint>().transform.localPosition = new Vector3(0f, 6f, 40f * i);
+            Obj("PowerupSpawnPoint", section).AddComponent<PowerupSpawnPoint>().transform.localPosition = new Vector3(0f, 6f, 8f + 3.2f * i);
         }
         PowerupSpawnPoint energyPoint = Obj("EnergySpawnPoint", section).AddComponent<PowerupSpawnPoint>();
         energyPoint.spawnEnergy = true;
         energyPoint.transform.localPosition = new Vector3(kind == 1 ? 12f : -12f, 6f, 110f);
         if (kind == 1)
         {
+            // Part of the section, not of the pool: the bank leaves a Magnet-typed collectable be.
+            GameObject bonus = Obj("InsensivityBonus", section);
+            bonus.transform.localPosition = new Vector3(-12f, 6f, 60f);
+            bonus.AddComponent<PowerupCollectable>().PowerupType = UpgradeEnum.Magnet;
+            Box(bonus, new Vector3(3f, 3f, 3f), true);
+            InsensivityBonus insensivity = Obj("InsensivityBonusPowerup", bonus).AddComponent<InsensivityBonus>();
+            insensivity.insensivityTime = 5f;
+            insensivity.fadeInTime = 0.3f;
+            insensivity.creditBonus = 50;
+            insensivity.infoText = "INVINCIBLE";
+            insensivity.planePulseColor = new Color(0.3f, 0.6f, 1f);
+
             FallingPillar pillar = Obj("FallingPillar", section).AddComponent<FallingPillar>();
             pillar.transform.localPosition = new Vector3(-26f, 10f, 150f);
             pillar.motionCurve = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));

@@ -262,9 +262,11 @@ public class GameManager : MonoBehaviour
         FindObjectOfType<GooglePlayRankingManager>().RefreshRanking(SelectedWorldID, world.record);
         FindObjectOfType<GooglePlayRankingManager>().OnAchievementNeedSync(false);
 
-        // The ship waits on the menu again, also after an explosion hid it, so a ship model
-        // swapped in from the store starts there before the next run.
+        // The ship waits on the menu again, back at the start (not inside what it hit), also
+        // after an explosion hid it, so a ship model swapped in from the store starts there
+        // before the next run.
         player.gameObject.SetActive(true);
+        player.Reset();
         resultScreen.SetActive(true);
         menuScreen.SetActive(true);
     }

@@ -286,7 +286,7 @@ public class PlayerControl : MonoBehaviour
             {
                 PlayerCrash();
             }
-            else debugMode();
+            else if (!isInvincible) debugMode();
         }
 
         // This check runs independently of the obstacle check. Objects on the PowerUp layer

@@ -20,9 +20,9 @@ public class ShipPosition : MonoBehaviour
 
     void Start()
     {
-        // The shadow is found by the name "ShadowShip" and unparented, so it does not follow the
-        // ship's lean.
-        shadowShip = FindObjectsOfType<GameObject>().FirstOrDefault(t => t.name == "ShadowShip");
+        // The model's own shadow is found by the name "ShadowShip" and unparented, so it does not
+        // follow the ship's lean.
+        shadowShip = transform.Find("ShadowShip").gameObject;
         particles = gameObject.GetComponentsInChildren<ParticleSystem>();
         shadowShip.transform.SetParent(null);
         ShadowPosition();

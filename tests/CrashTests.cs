@@ -23,16 +23,22 @@ public class CrashTests
 
     /// <summary>
     /// The ship put at that distance against the right wall (sections are 200 long, walls run
-    /// from 20 to 180 in each: distance * 10 must fall inside one).
+    /// from 20 to 180 in each: distance * 10 must fall inside one). It crashes: a continue is
+    /// offered, or the run has ended and the ship waits at the start.
     /// </summary>
     private static void CrashAt(int distance)
     {
         Scenes.player.transform.position = new Vector3(29f, 6f, distance * 10f + 5f);
-        for (int i = 0; i < 5 && !Scenes.player.IfIsCrashed(); i++)
+        for (int i = 0; i < 5 && !Ended && !Scenes.player.IfIsCrashed(); i++)
         {
             EngineHost.Step();
         }
-        Assert.True(Scenes.player.IfIsCrashed());
+        Assert.True(Ended || Scenes.player.IfIsCrashed());
+    }
+
+    private static bool Ended
+    {
+        get { return GameManager.CurrentState == GameManager.GameState.MENU; }
     }
 
     private static bool ContinueOffered
@@ -123,14 +129,31 @@ public class CrashTests
         Assert.Contains("ResultScreen opens", TestKit.Log.ToString());
     }
 
+    // The invincibility bonus of the second section lets the ship through a wall; the first wall
+    // after it ends crashes the ship.
+    [Fact]
+    public void InvincibleShipPassesObstaclesUntilTheBonusEnds()
+    {
+        StartRun(500);
+        Transform bonus = Scenes.levelManager.GetComponentInChildren<InsensivityBonus>().transform.parent;
+        Scenes.player.transform.position = bonus.position - new Vector3(0f, 0f, 10f);
+        EngineHost.Run(0.2f);
+        Scenes.player.transform.position = new Vector3(29f, 6f, Scenes.player.transform.position.z + 20f);
+        EngineHost.Run(4f);
+        Assert.False(Ended);
+        EngineHost.Run(3f);
+        Assert.True(Ended);
+        Assert.Contains("You are normal!!", TestKit.Log.ToString());
+    }
+
     private static float ScenesContinueTime()
     {
         ContinueScreenTest screen = GameObject.Find("ContinueScreen").GetComponent<ContinueScreenTest>();
         return screen.m_delayAtStart + screen.m_continueTime + 0.5f;
     }
 
-    // The record rises when beaten and never falls; closing the continue screen ends the run;
-    // the coins of the run are kept.
+    // The record rises when beaten and never falls; closing the continue screen ends the run,
+    // once; the coins of the run are kept.
     [Fact]
     public void RecordOnlyRisesAndCoinsAreKept()
     {
@@ -138,8 +161,9 @@ public class CrashTests
         RunTests.Collect(UpgradeEnum.Coins);
         CrashAt(250);
         GameHost.Click("CloseButton");
-        EngineHost.Step();
+        EngineHost.Run(0.5f);
         Assert.Equal(GameManager.GameState.MENU, GameManager.CurrentState);
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(TestKit.Log.ToString(), "SAVEING"));
         Assert.Equal(300, Cubus.record);
         int coins = GameManager.TotalCredits;
         Assert.True(coins > 0);

@@ -95,6 +95,16 @@ public class RunTests
         Assert.Equal(1f, PowerupManager.GetCreditMultiplier());
     }
 
+    // The ship model swapped in at the start sinks below its cruising height at low energy.
+    [Fact]
+    public void ShipSinksAtLowEnergy()
+    {
+        TestKit.StartRun();
+        Scenes.player.GetComponent<PlayerEnergy>().Set("energy", 0.1f);
+        EngineHost.Run(2f);
+        Assert.True(Scenes.player.playerCrash.shipPosition.transform.position.y < 5.9f);
+    }
+
     // After the safe time the tank drains 0.05 a second; a fully upgraded battery halves that.
     [Theory]
     [InlineData(0, 0.2f)]
@@ -126,8 +136,8 @@ public class RunTests
         TestKit.Do("touch 1500 500");
         EngineHost.Run(1f);
         Assert.Equal(0f, Scenes.player.transform.position.x);
-        TestKit.Do("release", "tilt -0.2");
+        TestKit.Do("release", "tilt 0.2");
         EngineHost.Run(0.5f);
-        Assert.True(Scenes.player.transform.position.x < -1f);
+        Assert.True(Scenes.player.transform.position.x > 1f);
     }
 }

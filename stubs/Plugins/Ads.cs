@@ -137,9 +137,12 @@ namespace CrimsonPlugins.Internal.Ads
         private void AdEnded()
         {
             bool watched = playing && WatchedToEnd;
-            if (playing)
+            if (watched)
             {
                 SendMediationEvent("OnRewardVideoRewarded", Network);
+            }
+            if (playing)
+            {
                 SendMediationEvent("OnRewardClosed", Network);
             }
             playing = false;
