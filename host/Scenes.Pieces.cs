@@ -6,14 +6,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
 
-// J13: the interface pieces where their screens use them: the reward banner and coin particles
-// after a paid coin pack or a world bought with coins, the wobbling play button, the banner's
+// J13: the interface pieces where their screens use them: the reward banner and particles after a
+// paid coin pack, a world bought with coins or a ship bought in the store, the wobbling play button, the banner's
 // scale by screen ratio, the continue countdown's fill, and the track's scrolling lane stripes and
 // its materials. The run area places the falling pillars and the blocks that MeshActivator shows.
 public static partial class Scenes
 {
     public static RewardInfo RewardBanner;
-    public static MyParticles CoinParticles;
+    public static MyParticles RewardParticles;
 
     static partial void BuildPieces(MainScene s)
     {
@@ -48,39 +48,33 @@ public static partial class Scenes
         ratio.scale16_9 = 1f;
         ratio.scale4_3 = 0.8f;
 
-        // Coin particles: one particle per point (the holder itself included) flying outwards.
+        // Reward particles: one particle per point (the holder itself included) flying outwards.
         GameObject particlePrefab = Prefab("CoinParticle");
         particlePrefab.AddComponent<RectTransform>();
         particlePrefab.AddComponent<Image>();
         particlePrefab.AddComponent<CanvasGroup>();
         particlePrefab.AddComponent<CanvasParticles2>();
-        GameObject holder = UIObj("CoinParticles", s.canvas);
+        GameObject holder = UIObj("RewardParticles", s.canvas);
         holder.transform.localPosition = new Vector3(960, 540, 0);
         for (int i = 0; i < 5; i++)
         {
             UIObj("CoinPoint" + (i + 1), holder).transform.localPosition = new Vector3(-200 + 100 * i, 0, 0);
         }
-        CoinParticles = holder.AddComponent<MyParticles>()
+        RewardParticles = holder.AddComponent<MyParticles>()
             .Set("particle", particlePrefab)
             .Set("particleTypeList", ParticleTypes());
 
-        // A paid coin pack: its popup's OK shows the coin reward.
-        Button ok = Child<Button>(s.canvas, "SuccessfulPopupOkButton");
-        ok.onClick.AddListener(() => RewardBanner.StartRewardInfo("Coins"));
-        ok.onClick.AddListener(() => CoinParticles.StartParticles(MyParticles.particleEnum.coin, 6));
-
-        // A world bought with coins: with touch the coin button answers even when coins are short,
-        // so the banner shows only once the centred world is bought.
-        ShopScroll worlds = Child<ShopScroll>(s.worldSelectionScreen, "ShopScroll");
-        Child<Button>(s.worldSelectionScreen, "BuyCoinsButton").onClick.AddListener(() =>
+        // The banner and particles follow a paid coin pack, a world bought with coins and a ship
+        // bought in the store.
+        UnityEngine.Object.FindObjectOfType<IAPManager>().Set("rewardInfo", RewardBanner).Set("rewardParticles", RewardParticles);
+        WorldSelectManager worlds = s.worldSelectionScreen.GetComponent<WorldSelectManager>();
+        worlds.rewardInfo = RewardBanner;
+        worlds.rewardParticles = RewardParticles;
+        foreach (ShipStoreInteraction ship in StoreScreen.GetComponentsInChildren<ShipStoreInteraction>(true))
         {
-            int worldID = worlds.GetClosestItem().GetComponent<WorldItemInteraction>().worldID;
-            if (GameManager.WorldsInfo.GetWorldItemInfo(worldID).isBought)
-            {
-                RewardBanner.StartRewardInfo("World");
-                CoinParticles.StartParticles(MyParticles.particleEnum.world, 6);
-            }
-        });
+            ship.rewardInfo = RewardBanner;
+            ship.rewardParticles = RewardParticles;
+        }
 
         // The menu's play button wobbles while the menu is open.
         s.menuScreen.AddComponent<GraphicObjectsRotator>()

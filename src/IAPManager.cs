@@ -14,6 +14,12 @@ public class IAPManager : MonoBehaviour, IProductEvents
     [SerializeField]
     private ProductDatabase productDatabase;
 
+    [SerializeField]
+    private RewardInfo rewardInfo;
+
+    [SerializeField]
+    private MyParticles rewardParticles;
+
     private void Awake()
     {
         RankingCloudAdapter.OnAuthenticationChanged += (isLoggedIn) =>
@@ -80,6 +86,8 @@ public class IAPManager : MonoBehaviour, IProductEvents
         Debug.Log("UNITYXXX Purchase succesfull2 - " + storeTransactionInfo.transactionIdentifier + "," + itemName + "," + storeTransactionInfo.productIdentifier + ",CoinPacks,"+ price+",1");
 
         premiumShop.ShopPopup(PremiumShop.PremiumShopPopups.Successful);
+        rewardInfo.StartRewardInfo("Coins");
+        rewardParticles.StartParticles(MyParticles.particleEnum.coin, 10);
     }
 
     public void OnPurchaseFailed(ProductInfo prodInfo, E_FailReason reason)

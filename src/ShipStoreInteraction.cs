@@ -13,6 +13,9 @@ public class ShipStoreInteraction : MonoBehaviour
     [Tooltip("Model used by the player when this ship is selected")]
     public GameObject shipPrefab;
     public Button buyButton;
+    [Tooltip("The banner and particles shown after the ship is bought")]
+    public RewardInfo rewardInfo;
+    public MyParticles rewardParticles;
 
     private ShipInfo shipInfo;
 
@@ -50,6 +53,8 @@ public class ShipStoreInteraction : MonoBehaviour
         }
 
         GameManager.SaveShipsInfo();
+        rewardInfo.StartRewardInfo("Ship");
+        rewardParticles.StartParticles(MyParticles.particleEnum.ship, 10);
     }
 
     /// <summary>

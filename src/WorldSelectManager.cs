@@ -8,6 +8,10 @@ using System.Collections.Generic;
 /// </summary>
 public class WorldSelectManager : MonoBehaviour
 {
+    [Tooltip("The banner and particles shown after a world is bought")]
+    public RewardInfo rewardInfo;
+    public MyParticles rewardParticles;
+
     private List<WorldItemInteraction> worldItemInteractionList;
     private ShopScroll shopScroll;
 
@@ -53,6 +57,8 @@ public class WorldSelectManager : MonoBehaviour
         GameManager.TotalCredits -= item.priceCoins;
         info.isBought = true;
         GameManager.SaveWorldsInfo();
+        rewardInfo.StartRewardInfo("World");
+        rewardParticles.StartParticles(MyParticles.particleEnum.world, 10);
     }
 
     /// <summary>

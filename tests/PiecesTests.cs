@@ -8,18 +8,22 @@ public class PiecesTests
 {
     private static CanvasParticles2[] ShownParticles()
     {
-        return Scenes.CoinParticles.GetComponentsInChildren<CanvasParticles2>().Where(p => p.gameObject.activeSelf).ToArray();
+        return Scenes.RewardParticles.GetComponentsInChildren<CanvasParticles2>().Where(p => p.gameObject.activeSelf).ToArray();
     }
 
-    // J13: the OK of a paid pack's popup slides the coin banner in from the left, rests it in the
-    // middle over the dimmed screen and hides both at its end; the coins fly in batches of 4-5.
+    // J13: a paid pack slides the coin banner in from the left, rests it in the middle over the
+    // dimmed screen and hides both at its end; the coins fly in batches of 4-5.
     [Fact]
     public void CoinRewardSlidesTheBannerAndFliesCoinsInBatches()
     {
         TestKit.StartNew();
-        TestKit.Do("click PremiumShopButton");
-        Object.FindObjectOfType<PremiumShop>().ShopPopup(PremiumShop.PremiumShopPopups.Successful);
-        GameHost.Click("SuccessfulPopupOkButton");
+        TestKit.Do("click EULAAcceptButton", "wait 1", "click PremiumShopButton");
+        AndroidInAppPurchaseManager.SetPurchasesPaid(true);
+        TestKit.Do("click LittlePackButton");
+        for (int i = 0; i < 300 && !Scenes.RewardBanner.gameObject.activeSelf; i++)
+        {
+            EngineHost.Step();
+        }
 
         int firstBatch = ShownParticles().Length;
         Assert.InRange(firstBatch, 4, 5);

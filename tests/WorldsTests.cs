@@ -4,7 +4,7 @@ using Xunit;
 public class WorldsTests
 {
     // J5: on world select, DESERTUM (tapped to the centre) is refused one coin short, then bought
-    // with exactly its price, and is still bought after a restart.
+    // with exactly its price, which shows the world reward, and is still bought after a restart.
     [Fact]
     public void BuyingAWorldNeedsItsPriceAndIsKept()
     {
@@ -15,11 +15,13 @@ public class WorldsTests
         Assert.Contains("[text] PreviousWorldText: CUBUS", TestKit.Log.ToString());
         Assert.False(GameManager.WorldsInfo.GetWorldItemInfo(2).isBought);
         Assert.Equal(4999, GameManager.TotalCredits);
+        Assert.False(Scenes.RewardBanner.gameObject.activeSelf);
 
         GameManager.TotalCredits = 5000;
         TestKit.Do("click BuyCoinsButton");
         Assert.True(GameManager.WorldsInfo.GetWorldItemInfo(2).isBought);
         Assert.Equal(0, GameManager.TotalCredits);
+        Assert.True(Scenes.RewardBanner.transform.Find("RewardWorld").gameObject.activeInHierarchy);
 
         TestKit.Start();
         Assert.True(GameManager.WorldsInfo.GetWorldItemInfo(2).isBought);
