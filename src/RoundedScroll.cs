@@ -31,6 +31,15 @@ public class RoundedScroll : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The store opens with the selected ship at the centre, so leaving it at once keeps that ship.
+    /// </summary>
+    void OnEnable()
+    {
+        GetShipToCenter(GameManager.ShipsInfo.selectedShip);
+        Scroll(GetCenterX() - snapTarget.position.x);
+    }
+
     void Update()
     {
         if (velocity != 0)

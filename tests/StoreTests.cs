@@ -38,6 +38,17 @@ public class StoreTests
         Assert.NotNull(GameManager.Player.transform.Find("Scout(Clone)"));
     }
 
+    // The store opens on the selected ship, so leaving it at once keeps that ship.
+    [Fact]
+    public void LeavingTheStoreAtOnceKeepsTheSelectedShip()
+    {
+        TestKit.StartNew();
+        GameManager.ShipsInfo.GetShipItemInfo(ShipEnum.Racer).isBought = true;
+        GameManager.ShipsInfo.selectedShip = ShipEnum.Racer;
+        TestKit.Do("click StoreButton", "click StoreBackButton");
+        Assert.Equal(ShipEnum.Racer, GameManager.ShipsInfo.selectedShip);
+    }
+
     // Levels count to 20: the value goes from its minimum at level 0 to its maximum at 20, and
     // stays there above.
     [Theory]
