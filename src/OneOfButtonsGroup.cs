@@ -28,6 +28,9 @@ public class OneOfButtonsGroup : MonoBehaviour
     {
         get
         {
+            // What the ship steers by comes first: PadDetector may have put it back to touch.
+            if ((int)PlayerPrefs.GetFloat("Steering", PlayerInput.TOUCH_INPUT) == PlayerInput.TOUCH_INPUT)
+                return PlayerInput.TOUCH_INPUT;
             // The key is the enum name, so every button of the same type, in any scene, shares
             // this one value.
             return PlayerPrefs.GetInt(type.ToString(), NOT_IN_PREFS);

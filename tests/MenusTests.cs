@@ -72,7 +72,8 @@ public class MenusTests
         Assert.Equal(-1f, input.GetSteerInput());
     }
 
-    // J10: vibrations on reach GameManager; a pad hides the options and puts back touch, vibrations off.
+    // J10: vibrations on reach GameManager; a pad hides the options and puts back touch, vibrations
+    // off; after it the settings show touch, and tilt can be chosen again.
     [Fact]
     public void PadHidesOptionsAndTurnsThemBack()
     {
@@ -88,6 +89,9 @@ public class MenusTests
 
         TestKit.Do("pad disconnect");
         Assert.NotNull(GameObject.Find("VibrationsButton"));
+        AssertChosen("TouchButton", "TiltButton");
+        TestKit.Do("click TiltButton", "tilt 0.1");
+        Assert.Equal(0.6f, Scenes.player.GetComponent<PlayerInput>().GetSteerInput(), 3);
     }
 
     // The group: touch is on by default; one choice at a time; the choice survives a restart.
