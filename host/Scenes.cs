@@ -17,8 +17,8 @@ public static partial class Scenes
     {
         EngineHost.RegisterScene(Loading, BuildLoading);
         EngineHost.RegisterScene(Main, BuildMain);
-        // The interactive ad is the ad network's own scene: a plain stand-in with nothing in it.
-        EngineHost.RegisterScene(InteractiveAd, () => Debug.Log("[stand-in] interactive ad scene"));
+        // The interactive ad is the ad network's own scene: a plain stand-in that ends as the ad does.
+        EngineHost.RegisterScene(InteractiveAd, () => Obj("InteractiveAd").AddComponent<InteractiveAdStandIn>());
     }
 
     private static void BuildLoading()

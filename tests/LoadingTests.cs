@@ -4,7 +4,8 @@ using Xunit;
 public class LoadingTests
 {
     // J1: offline, the country comes from the cached value; a country outside the container's
-    // list (and no package installed) goes to the main scene, one inside it to the ad scene.
+    // list (and no package installed) goes to the main scene, one inside it to the ad scene,
+    // whose end goes through Loading to the main scene.
     [Fact]
     public void OfflineStartUsesCachedCountryToChooseTheScene()
     {
@@ -19,5 +20,10 @@ public class LoadingTests
             EngineHost.Step();
         }
         Assert.Equal(Scenes.InteractiveAd, EngineHost.CurrentScene);
+        for (int i = 0; i < 600 && EngineHost.CurrentScene != Scenes.Main; i++)
+        {
+            EngineHost.Step();
+        }
+        Assert.Equal(Scenes.Main, EngineHost.CurrentScene);
     }
 }
