@@ -7,9 +7,9 @@ using UnityEngine.UI;
 using static SceneKit;
 
 // J13: the interface pieces where their screens use them: the reward banner and particles after a
-// paid coin pack, a world bought with coins or a ship bought in the store, the wobbling play button, the banner's
-// scale by screen ratio, the continue countdown's fill, and the track's scrolling lane stripes and
-// its materials. The run area places the falling pillars and the blocks that MeshActivator shows.
+// paid coin pack, a world bought with coins or a ship bought in the store, the wobbling play
+// button, the banner's scale by screen ratio, the continue countdown's fill, and the track's
+// scrolling lane stripes and its materials. The run area places the falling pillars and the blocks that MeshActivator shows.
 public static partial class Scenes
 {
     public static RewardInfo RewardBanner;
