@@ -22,7 +22,7 @@ public class GameManager : MonoBehaviour
     private const string VIBRATIONS = "Vibrations";
 
     /// <summary>
-    /// Raised by PlayerCrash; AdAdapter answers with OnContinueChance or OnGameOver.
+    /// Raised by PlayerCrash and Resignation; AdAdapter answers with OnContinueChance or OnGameOver.
     /// </summary>
     public static Action OnCrash = () => { };
     public static Action OnResultScreenWillShow = () => { };
@@ -223,11 +223,12 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The continue screen was closed or ran out: the run ends.
+    /// The continue screen was closed or ran out: the run ends as on a second crash, through
+    /// OnCrash, so AdAdapter also clears its one-continue-a-run latch for the next run.
     /// </summary>
     public void Resignation()
     {
-        OnGameOver();
+        OnCrash();
     }
 
     /// <summary>

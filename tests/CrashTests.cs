@@ -153,7 +153,7 @@ public class CrashTests
     }
 
     // The record rises when beaten and never falls; closing the continue screen ends the run,
-    // once; the coins of the run are kept.
+    // once, and the next run is offered a continue again; the coins of the run are kept.
     [Fact]
     public void RecordOnlyRisesAndCoinsAreKept()
     {
@@ -167,6 +167,12 @@ public class CrashTests
         Assert.Equal(300, Cubus.record);
         int coins = GameManager.TotalCredits;
         Assert.True(coins > 0);
+
+        TestKit.Do("click PlayButton", "touch 960 540", "release");
+        CrashAt(250);
+        Assert.True(ContinueOffered);
+        GameHost.Click("CloseButton");
+        EngineHost.Run(0.5f);
 
         TestKit.Do("click PlayButton", "touch 960 540", "release");
         CrashAt(410);
