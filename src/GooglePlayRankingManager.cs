@@ -33,6 +33,15 @@ public class GooglePlayRankingManager : MonoBehaviour {
         RankingCloudAdapter.OnAchievementNeedSync += OnAchievementNeedSync;
 	}
 
+    void OnDestroy()
+    {
+        RankingCloudAdapter.OnPlayerScoreUpdated -= OnPlayerScoreUpdated;
+        RankingCloudAdapter.OnAuthenticationChanged -= OnAuthenticationChanged;
+        RankingCloudAdapter.OnGCActivityWillShow -= OnGCActivityWillShow;
+        RankingCloudAdapter.OnScoreNeedSync -= OnScoreNeedSync;
+        RankingCloudAdapter.OnAchievementNeedSync -= OnAchievementNeedSync;
+    }
+
 
     /// <summary>
     /// Reports the three world records. A forced sync reports every record under the cap, even a

@@ -84,7 +84,7 @@ public class GoogleSaveGame : MonoBehaviour, ISavedGames
 
     /// <summary>
     /// Only the first listed snapshot is loaded. When none exist the listeners receive
-    /// SaveLoadFailed, but a failed load result sends no message.
+    /// SaveLoadFailed.
     /// </summary>
     private void ActionAvailableGameSavesLoaded(GooglePlayResult res)
     {
@@ -101,8 +101,8 @@ public class GoogleSaveGame : MonoBehaviour, ISavedGames
     }
 
     /// <summary>
-    /// A failed load sends nothing and leaves p_loadedGamestate null, as StartLoadingSavedGames
-    /// reset it.
+    /// A failed load sends SaveLoadFailed and leaves p_loadedGamestate null, as
+    /// StartLoadingSavedGames reset it.
     /// </summary>
     private void ActionGameSaveLoaded(GP_SpanshotLoadResult result)
     {
@@ -110,6 +110,10 @@ public class GoogleSaveGame : MonoBehaviour, ISavedGames
         {
             p_loadedGamestate = result.Snapshot.stringData;
             this.SendMessage("SaveSuccessfullyLoaded", SendMessageOptions.DontRequireReceiver);
+        }
+        else
+        {
+            this.SendMessage("SaveLoadFailed", SendMessageOptions.DontRequireReceiver);
         }
     }
 

@@ -108,27 +108,29 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
         // launch.
         if (!PlayerPrefs.HasKey("GTM_EXP_ID") || PlayerPrefs.GetString("GTM_EXP_ID") == string.Empty || PlayerPrefs.GetString("GTM_EXP_ID") == null) {
             string experiment = string.Empty;
+            string assignedExpID = string.Empty;
 
             string weightsString = GetString("ExperimentWeights");
             List<int> expIDList = GetExpIDList(weightsString);
 
             PushValueToDataLayer("expID", "0");
-            // Candidates are tried in shuffled order. The first non-empty expKey ends the loop. If
-            // none yields a key, an empty id is stored.
+            // Candidates are tried in shuffled order, each with a fresh expKey. The first non-empty
+            // expKey ends the loop. If none yields a key, an empty id is stored.
             while (experiment.Length == 0 && expIDList.Count > 0) {
                 int expID = expIDList[0];
                 expIDList.RemoveAt(0);
 
                 PushValueToDataLayer("expID", expID.ToString());
                 LoadContainer();
-                experiment = GetString("expKey");
+                experiment = GetString("expKey", true);
                 if (experiment.Length > 0) {
                     PlayerPrefs.SetString("GTM_HAD_EXP", "True");
+                    assignedExpID = expID.ToString();
                 }
             }
-            // The stored value is the expKey string, and the else branch pushes that string back
+            // The stored value is the id that gave the expKey, and the else branch pushes it back
             // as expID.
-            PlayerPrefs.SetString("GTM_EXP_ID", experiment);
+            PlayerPrefs.SetString("GTM_EXP_ID", assignedExpID);
         } else {
             string expID = PlayerPrefs.GetString("GTM_EXP_ID");
             PushValueToDataLayer("expID", expID);

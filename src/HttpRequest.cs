@@ -47,6 +47,7 @@ public class HttpRequest : MonoBehaviour
                 p_error = RequestError.OTHER;
                 p_loading = false;
 
+                m_wwwRequest.Dispose();
                 m_wwwRequest = null;
                 p_fileData = null;
 
@@ -57,6 +58,7 @@ public class HttpRequest : MonoBehaviour
                 p_errorMessage = "REQUEST EMPTY RESPONSE";
                 p_loading = false;
 
+                m_wwwRequest.Dispose();
                 m_wwwRequest = null;
                 p_fileData = null;
                 p_error = RequestError.EMPTY_RESPONSE;
@@ -79,6 +81,7 @@ public class HttpRequest : MonoBehaviour
                     p_error = RequestError.OTHER;
                 }
 
+                m_wwwRequest.Dispose();
                 m_wwwRequest = null;
             
                 OnRequestFinished.Invoke();

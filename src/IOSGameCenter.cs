@@ -167,14 +167,14 @@ public class IOSGameCenter : MonoBehaviour, IRanking {
             // 10000. For example, 2500 accumulated steps report 25 percent.
             PlayerPrefs.SetInt("_AchProgress__" + achievement, PlayerPrefs.GetInt("_AchProgress__" + achievement, 0) + numsteps);
             float finalProgress = Mathf.InverseLerp(0f, 10000f, PlayerPrefs.GetInt("_AchProgress__" + achievement, 0));
-            // Once any report succeeds, the unlocked key is set, and after that no further
+            // Once a full report succeeds, the unlocked key is set, and after that no further
             // progress for this achievement is ever sent.
             if(!PlayerPrefs.HasKey( "__UNLOCKED_" + achievementId))
             { 
                 Social.ReportProgress(achievementId, (float)(finalProgress * 100f), (bool success) => {
                     // handle success or failure
                     Debug.Log("Achievement incremented status: " + success);
-                    if (success)
+                    if (success && finalProgress >= 1f)
                     {
                         PlayerPrefs.SetInt("__UNLOCKED_" + achievementId, 1);
                     }
@@ -351,9 +351,10 @@ public class IOSGameCenter : MonoBehaviour, IRanking {
         Debug.Log("A11");
         bestScoreLeaderboard = Social.CreateLeaderboard();
         bestScoreLeaderboard.id = leaderboardId;
+        ILeaderboard leaderboard = bestScoreLeaderboard;
         bestScoreLeaderboard.LoadScores((bool success) =>
         {
-            OnPlayerScoreUpdated(success, bestScoreLeaderboard);
+            OnPlayerScoreUpdated(success, leaderboard);
         });
     }
 

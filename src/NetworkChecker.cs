@@ -11,12 +11,18 @@ public class NetworkChecker : Singleton<NetworkChecker>
     //Set by worker thread
     private volatile bool m_isConnectedToInternet;
     private volatile float m_cooldownTime;
+    private readonly object m_cooldownLock = new object();
 
     public bool p_isConnectedToInternet { get { return m_isConnectedToInternet; } }
 
     private void Update()
     {
-        m_cooldownTime -= Time.unscaledDeltaTime;
+        // The worker may set the cooldown at any moment; the lock keeps its value from being
+        // overwritten by this read-modify-write.
+        lock (m_cooldownLock)
+        {
+            m_cooldownTime -= Time.unscaledDeltaTime;
+        }
 
         //Handle cooldown to next request
         if (m_cooldownTime < 0)
@@ -59,7 +65,10 @@ public class NetworkChecker : Singleton<NetworkChecker>
                 s.Dispose();
 
             //Set next cooldown timer based on results.
-            m_cooldownTime = m_isConnectedToInternet ? 60.0f * 2.0f : 45.0f;
+            lock (m_cooldownLock)
+            {
+                m_cooldownTime = m_isConnectedToInternet ? 60.0f * 2.0f : 45.0f;
+            }
         }
     }
 

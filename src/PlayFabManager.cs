@@ -110,8 +110,7 @@ public class PlayFabManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Compares successful saves against imageQuantity, which is never assigned here and so stays
-    /// 0.
+    /// Compares successful saves against imageQuantity, the number of images the list queued.
     /// </summary>
     public bool IsAllDownload()
     {
@@ -172,12 +171,13 @@ public class PlayFabManager : MonoBehaviour
                 // The new JSON only becomes the stored list after the whole loop succeeds, so the
                 // next run compares against it.
                 PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING", jsonString);
+                imageQuantity = imagesFileNameToDownload.Count;
             }
             catch (System.Exception exc)
             {
                 Debug.LogError("CrossPromo: on json parsing " + exc.Message + " ::: " + exc.StackTrace);
-                PlayerPrefs.GetString("NEW_CROSSPROMO_GAMES_INFO_JSON_STRING", string.Empty);
-                PlayerPrefs.GetString("CROSSPROMO_GAMES_INFO_JSON_STRING", string.Empty);
+                PlayerPrefs.SetString("NEW_CROSSPROMO_GAMES_INFO_JSON_STRING", string.Empty);
+                PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING", string.Empty);
             }
 
             // This is set even after a parse exception, so whatever was queued before the failure
@@ -225,6 +225,9 @@ public class PlayFabManager : MonoBehaviour
         {
             theError = HttpRequest.RequestError.OTHER;
             Debug.LogWarning(error + " : " + downloadedImageName);
+            // The stored list is dropped, so the next run compares against nothing and queues
+            // the failed image again.
+            PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING", string.Empty);
         }
 
         canDownloadContent = true;

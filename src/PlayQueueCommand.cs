@@ -76,15 +76,10 @@ public abstract class PlayQueueCommand : MonoBehaviour
 
 	}
 
-	/// <summary>
-	/// Unity stops this coroutine when the GameObject is deactivated, and queued commands then
-	/// wait.
-	/// </summary>
 	private void Awake()
 	{
 		m_methodQueued = new Queue<MethodInfo> ();
 		m_invokedInfo = new Queue<MethodInvokedInfo> ();
-		StartCoroutine (PlaySevicesUpdate ());
 	}
 
 	private IEnumerator PlaySevicesUpdate ()
@@ -101,8 +96,13 @@ public abstract class PlayQueueCommand : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Unity stops this coroutine when the GameObject is deactivated, so it starts again on each
+	/// enable, and queued commands wait only while the object is inactive.
+	/// </summary>
 	protected void OnEnable ()
 	{
+		StartCoroutine (PlaySevicesUpdate ());
 	}
 
 	protected void OnDisable ()

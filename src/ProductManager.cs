@@ -80,7 +80,11 @@ public class ProductManager : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        // A duplicate destroyed in Awake leaves the living instance in place.
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 
     #region public

@@ -4,7 +4,8 @@ using UnityEngine;
 public class SaveLoadManager : Singleton<SaveLoadManager>
 {
 	private bool isLoading = false;
-	private bool firstAsyncOperationFinished = false;
+	private bool authenticationChanged = false;
+	private bool saveGameInitized = false;
 	
 	private SaveData cloudConflictedSaveData = null;
 
@@ -13,21 +14,17 @@ public class SaveLoadManager : Singleton<SaveLoadManager>
 		base.Awake ();
 		
 		// Loading starts only after both this event and OnSaveGameInitized have fired, in either
-		// order. The first one only sets the flag. After that, each event of either kind reloads.
+		// order. Each kind sets its own flag. After that, each event of either kind reloads.
 		RankingCloudAdapter.OnAuthenticationChanged += (bool isAuthenticated) => {
-			if (firstAsyncOperationFinished) {
+			authenticationChanged = true;
+			if (saveGameInitized) {
 				StartLoadingGameSave();
-			}				
-			else {
-				firstAsyncOperationFinished = true;
 			}
 		};
 		RankingCloudAdapter.OnSaveGameInitized += (bool success) => {
-			if (firstAsyncOperationFinished) {
+			saveGameInitized = true;
+			if (authenticationChanged) {
 				StartLoadingGameSave();
-			}
-			else {
-				firstAsyncOperationFinished = true;
 			}
 		};
 

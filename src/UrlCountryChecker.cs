@@ -71,10 +71,12 @@ public class UrlCountryChecker : MonoBehaviour {
 
     public void DoRequest()
     {
-		// Only warns. A second call replaces the pending request and restarts the timeout.
+		// Only warns. A second call disposes and replaces the pending request and restarts the
+		// timeout.
 		if (p_loading)
         {
             Debug.LogWarning("Already loading the result");
+            www.Dispose();
         }
 
 		www = new WWW (URL);
@@ -106,6 +108,9 @@ public class UrlCountryChecker : MonoBehaviour {
 			time += Time.deltaTime;
 		} else {
 			p_loading = false;
+			if (www != null) {
+				www.Dispose();
+			}
 			www = null;
 			OnCountryFromPrefs ();
 			Destroy(this);

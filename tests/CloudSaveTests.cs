@@ -84,6 +84,18 @@ public class CloudSaveTests
         Assert.Equal(500, Saves.GetCloudConflictedSaveData().coins);
     }
 
+    // The listed cloud save is gone when its load is asked (deleted elsewhere): loading ends.
+    [Fact]
+    public void ACloudSaveGoneBeforeItsLoadEndsTheLoading()
+    {
+        CloudSaveFromAnotherDevice();
+        string folder = Path.Combine(Application.persistentDataPath, "..", "savedgames");
+        GooglePlaySavedGamesManager.ActionAvailableGameSavesLoaded += result => Directory.Delete(folder, true);
+        SignIn();
+        GameHost.Wait(1);
+        Assert.False(Saves.IsLoading());
+    }
+
     // IsBetterSave/GetBestSave: a cloud save at least as good everywhere is applied, a worse one
     // kept out, a mixed one held as a conflict; upgrade levels count on ships both own.
     [Theory]

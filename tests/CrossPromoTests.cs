@@ -42,7 +42,7 @@ public class CrossPromoTests
     }
 
     [Fact]
-    public void OnlyChangedGamesDownloadAgainAndAMissingImageClearsTheCache()
+    public void OnlyChangedOrFailedGamesDownloadAgainAndAMissingImageClearsTheCache()
     {
         using (LocalServer server = new LocalServer())
         {
@@ -52,12 +52,22 @@ public class CrossPromoTests
             RunUntil(() => File.Exists(Path.Combine(device, "IconB.jpg")));
 
             server.ServeGames(Game("A", 0.5f, 1), Game("B", 0.5f, 2));
+            server.Files["/GRAndroid/images/FullScreenB.jpg"] = null;
             server.Requests.Clear();
             GameHost.Stop();
             TestKit.Start();
             RunUntil(() => server.Requests.Count == 3);
             EngineHost.Run(1f);
             Assert.Equal(new[] { ListPath, "/GRAndroid/images/FullScreenB.jpg", "/GRAndroid/images/IconB.jpg" }, server.Requests);
+
+            // The image that failed is asked for again on the next start.
+            server.Files.Remove("/GRAndroid/images/FullScreenB.jpg");
+            server.Requests.Clear();
+            GameHost.Stop();
+            TestKit.Start();
+            RunUntil(() => server.Requests.Count == 5);
+            EngineHost.Run(1f);
+            Assert.Contains("/GRAndroid/images/FullScreenB.jpg", server.Requests);
 
             File.Delete(Path.Combine(device, "IconA.jpg"));
             server.Requests.Clear();

@@ -46,6 +46,20 @@ public class RankingTests
         Assert.Single(Regex.Matches(TestKit.Log.ToString(), "Achievement unlocked status: True"));
     }
 
+    // Partial progress reports are not an unlock: the steps are sent until the achievement is full,
+    // then no more.
+    [Fact]
+    public void IncrementedAchievementCompletesOverSeveralReports()
+    {
+        TestKit.StartNew();
+        TestKit.Do("click EULAAcceptButton");
+        IOSGameCenter gameCenter = Object.FindObjectOfType<IOSGameCenter>();
+        gameCenter.AchievementIncrement(RCAchievement.achievement_empty_tank, 4000);
+        gameCenter.AchievementIncrement(RCAchievement.achievement_empty_tank, 6000);
+        gameCenter.AchievementIncrement(RCAchievement.achievement_empty_tank, 1000);
+        Assert.Equal(2, Regex.Matches(TestKit.Log.ToString(), "Achievement incremented status: True").Count);
+    }
+
     // A second start pulls the leaderboards: a higher score raises the local record, a lower one
     // leaves it, and the places are kept.
     [Fact]

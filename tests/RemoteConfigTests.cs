@@ -35,6 +35,28 @@ public class RemoteConfigTests
         Assert.Equal("False", GoogleTagManagerPlugin.Instance.GetValueFromDataLayer("IsNewPlayer"));
     }
 
+    // A candidate without a variation gives an empty expKey: the next one is fetched afresh, and
+    // the id that gave the key is stored and pushed as expID on the next launch.
+    [Fact]
+    public void TheIdOfTheFirstCandidateWithAnExpKeyIsKept()
+    {
+        TestKit.StartNew();
+        string container = Path.Combine(Application.persistentDataPath, "gtm_test");
+        File.WriteAllText(container + ".json", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "gtm_default.json"))
+            .Replace("1-1;2-1;", "3-1;1-1;").Replace("'expKey': '1'", "'expKey': 'blue', 'coinAmmountPerSection': '30'"));
+        GameObject prefab = new GameObject("GTMOtherContainer");
+        EngineHost.MarkPrefab(prefab);
+        prefab.AddComponent<GoogleTagManagerPlugin>().binaryContainerName = container;
+        for (int i = 0; i < 10; i++)
+        {
+            PlayerPrefs.DeleteKey("GTM_EXP_ID");
+            UnityEngine.Object.Instantiate(prefab);
+            Assert.Equal("1", PlayerPrefs.GetString("GTM_EXP_ID"));
+        }
+        GoogleTagManagerPlugin next = UnityEngine.Object.Instantiate(prefab).GetComponent<GoogleTagManagerPlugin>();
+        Assert.Equal(30f, next.GetFloat("coinAmmountPerSection"));
+    }
+
     // "id-weight;" pairs expand to that many copies of each id, shuffled.
     [Fact]
     public void ExperimentWeightsExpandToAShuffledIdList()

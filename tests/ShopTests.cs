@@ -29,10 +29,12 @@ public class ShopTests
         Assert.Contains("[text] PremiumCoinsText: " + Scenes.CoinPackCoins[2], TestKit.Log.ToString());
     }
 
+    // A second ProductManager (a scene holding one loads again) destroys itself and leaves the first.
     [Fact]
     public void UnpaidPackShowsCancelAndAddsNoCoins()
     {
         TestKit.StartNew();
+        new GameObject("SecondProductManager").AddComponent<ProductManager>();
         TestKit.Do("click EULAAcceptButton", "wait 1", "click PremiumShopButton", "click LittlePackButton", "wait 1");
 
         Assert.True(Shown("CancelPopup"));
