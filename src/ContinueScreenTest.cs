@@ -75,12 +75,11 @@ public class ContinueScreenTest : MonoBehaviour
 
     public void AdButtonClicked()
     {
-        // The countdown is stopped first so it cannot reach CloseButtonClicked and resign while
-        // the ad is playing.
-        StopCoroutine("Timer");
-
+        // With an ad ready, the countdown is stopped first so it cannot reach CloseButtonClicked
+        // and resign while the ad is playing; without one it goes on.
         if (adAdapter.IsRewardAdReady())
         {
+            StopCoroutine("Timer");
             adAdapter.ShowRewardAds(null, (isUserWatchedWholeAd) =>
             {
                 if (isUserWatchedWholeAd)

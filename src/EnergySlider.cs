@@ -99,9 +99,9 @@ public class EnergySlider : MonoBehaviour
 
     void Reset()
     {
-        // Reset is also called by the editor, before Start sets the slider, and here a missing
-        // fill is not checked for null.
-        Image sliderFill = slider.GetComponentsInChildren<Image>().FirstOrDefault(t => t.name == "Fill");
+        // Reset is also called by the editor, before Start sets the slider, so the slider is
+        // fetched here; a missing fill is not checked for null.
+        Image sliderFill = GetComponent<Slider>().GetComponentsInChildren<Image>().FirstOrDefault(t => t.name == "Fill");
         Color color = sliderFill.color;
         color.a = 1;
         sliderFill.color = color;

@@ -60,12 +60,16 @@ public class GraphicObjectsRotator : MonoBehaviour
     {
         for (int i = 0; i < objectsToRotate.Length; i++)
         {
-            objectsToRotate[i].transform.rotation = Quaternion.Euler(originalRotation[i]);
+            objectsToRotate[i].transform.localRotation = Quaternion.Euler(originalRotation[i]);
         }
     }
 
+    /// <summary>
+    /// A rotation still running is stopped first, so one coroutine drives the objects.
+    /// </summary>
     public void StartRotation()
     {
+        StopRotation();
         rotationRoutine = StartCoroutine(Rotate());
     }
     

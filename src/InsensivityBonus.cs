@@ -22,10 +22,11 @@ public class InsensivityBonus : Powerup
         Invoke("PowerUpEnd", insensivityTime);
     }
     /// <summary>
-    /// Clears invincibility without showing the end message.
+    /// Clears invincibility and the pending end, without showing the end message.
     /// </summary>
     public override void Cancel()
     {
+        CancelInvoke("PowerUpEnd");
         GameManager.Player.isInvincible = false;
     }
 

@@ -97,7 +97,7 @@ public class MyParticles : MonoBehaviour {
             }
 
             yield return null;
-            new WaitForSeconds(Random.Range(0, 0.1f));
+            yield return new WaitForSeconds(Random.Range(0, 0.1f));
         }
     }
 }

@@ -394,13 +394,13 @@ public class PadMenuShipStore : MonoBehaviour {
     void ScrollMover()
     {
        
-        // The stick scrolls only on the frame its value changes, so holding it moves one ship; the
-        // limits keep the index in 0 to quantity - 1.
+        // The stick scrolls only on the frame its value changes, so holding it moves one ship (both
+        // sticks together too); the limits keep the index in 0 to quantity - 1.
         if (input != 0 && lastInput != input)
         {
             if (((int)roundedScroll.GetClosestCenterItem().GetComponent<ShipStoreInteraction>().shipEnum != 0 && input < 0) || ((int)roundedScroll.GetClosestCenterItem().GetComponent<ShipStoreInteraction>().shipEnum != ssm.GetShipsQuantity() - 1 && input > 0))
             {
-                roundedScroll.GetShipToCenter((ShipEnum)((int)roundedScroll.GetClosestCenterItem().GetComponent<ShipStoreInteraction>().shipEnum + input));
+                roundedScroll.GetShipToCenter((ShipEnum)((int)roundedScroll.GetClosestCenterItem().GetComponent<ShipStoreInteraction>().shipEnum + Math.Sign(input)));
             }
         }
 

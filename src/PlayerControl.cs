@@ -89,9 +89,10 @@ public class PlayerControl : MonoBehaviour
         powerupLayer = LayerMask.NameToLayer("PowerUp");
         startPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
         startingSpeed = speed;
+        // Fetched before SetShipModel, which re-binds the crash to the model.
+        playerCrash = GetComponent<PlayerCrash>();
         SetShipModel(defaultShipPrefab);
         pressTime = 0;
-        playerCrash = GetComponent<PlayerCrash>();
         // Sizes are in model units, divided by modelScale 0.02; a bounds width of 0.04 gives 2.
         colliderWidth = GetComponent<Collider>().bounds.size.x / modelScale;
         colliderLength = GetComponent<Collider>().bounds.size.z / modelScale;

@@ -86,7 +86,7 @@ using UnityEngine.UI;
 			if (fraction<0)
 			fraction = 0;
 		}
-			timer.GetComponent<Image> ().fillAmount = fill/maxTimer;
+			timer.GetComponent<Image> ().fillAmount = maxTimer > 0 ? fill/maxTimer : 0;
 
 
 	}

@@ -65,9 +65,9 @@ public class ScrollAreaInput : MonoBehaviour {
 	/// </summary>
 	private void CheckItemClicked(){
 
-		// The tap threshold is scaled by the reference DPI over the screen DPI; a DPI of 0 counts
-		// as the reference, so the factor becomes 1.
-		if(Vector2.Distance(startPosition, endPosition) < clickMaxOffset * (GameManager.ReferenceDPI / (Screen.dpi != 0 ? Screen.dpi : GameManager.ReferenceDPI))){
+		// The tap threshold is scaled by the screen DPI over the reference DPI, so it grows with
+		// density; a DPI of 0 counts as the reference, so the factor becomes 1.
+		if(Vector2.Distance(startPosition, endPosition) < clickMaxOffset * ((Screen.dpi != 0 ? Screen.dpi : GameManager.ReferenceDPI) / GameManager.ReferenceDPI)){
 			ItemClicked();
 		}
 	}

@@ -239,7 +239,7 @@ public class ScrollAreaManager : MonoBehaviour {
 	public bool TouchEnded(){
 		// Touch end is only seen while touchCount is still above 0 during the frame the touch
 		// ends.
-		return TouchNow() ? Input.touches[0].phase == TouchPhase.Ended : false;
+		return TouchNow() ? Input.touches[0].phase == TouchPhase.Ended || Input.touches[0].phase == TouchPhase.Canceled : false;
 	}
 
 	/// <summary>

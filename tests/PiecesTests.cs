@@ -12,7 +12,8 @@ public class PiecesTests
     }
 
     // J13: a paid pack slides the coin banner in from the left, rests it in the middle over the
-    // dimmed screen and hides both at its end; the coins fly in batches of 4-5.
+    // dimmed screen and hides both at its end; the coins fly in batches of 4-5, a short random
+    // pause apart.
     [Fact]
     public void CoinRewardSlidesTheBannerAndFliesCoinsInBatches()
     {
@@ -28,8 +29,6 @@ public class PiecesTests
         int firstBatch = ShownParticles().Length;
         Assert.InRange(firstBatch, 4, 5);
         Assert.All(ShownParticles(), p => Assert.Equal("coin_particle", p.GetComponent<Image>().sprite.name));
-        EngineHost.Step();
-        Assert.Equal(6, ShownParticles().Length);
 
         RewardInfo banner = Scenes.RewardBanner;
         Assert.True(banner.gameObject.activeSelf);
@@ -37,7 +36,9 @@ public class PiecesTests
         Assert.False(banner.transform.Find("RewardWorld").gameObject.activeSelf);
         Assert.True(banner.transform.localPosition.x < -800f);
 
-        TestKit.Do("wait 1");
+        TestKit.Do("wait 0.2");
+        Assert.Equal(6, ShownParticles().Length);
+        TestKit.Do("wait 0.8");
         Assert.Equal(0f, banner.transform.localPosition.x, 3);
         Assert.Equal(0.6f, GameObject.Find("RewardBackground").GetComponent<CanvasGroup>().alpha, 3);
         Assert.Empty(ShownParticles());

@@ -15,7 +15,7 @@ public class StoreTests
         return count;
     }
 
-    // J6: Scout (tapped to the centre) is bought, then one Battery level (its bar fills a slice);
+    // J6: Scout (tapped to the centre, the finger moving a few pixels) is bought, then one Battery level (its bar fills a slice);
     // the next level is refused with no coins left; leaving the store selects Scout, whose model
     // and Battery level reach the run.
     [Fact]
@@ -23,7 +23,7 @@ public class StoreTests
     {
         TestKit.StartNew();
         GameManager.TotalCredits = 2100;
-        TestKit.Do("click StoreButton", "touch 1760 540", "release", "wait 1");
+        TestKit.Do("click StoreButton", "touch 1760 540", "touch 1769 540", "release", "wait 1");
         Assert.Equal(1f, PowerupManager.GetMultiplier(UpgradeEnum.Battery));
 
         TestKit.Do("click ScoutBuyButton", "click Scout_Battery_BuyButton", "click Scout_Battery_BuyButton");
