@@ -225,9 +225,13 @@ public class PlayFabManager : MonoBehaviour
         {
             theError = HttpRequest.RequestError.OTHER;
             Debug.LogWarning(error + " : " + downloadedImageName);
-            // The stored list is dropped, so the next run compares against nothing and queues
-            // the failed image again.
-            PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING", string.Empty);
+            // For an image of a listed game the stored list is dropped, so the next run compares
+            // against nothing and queues the failed image again.
+            if (gamesInfo.Exists(game => downloadedImageName == "FullScreen" + game.GameName + ".jpg" ||
+                                         downloadedImageName == "Icon" + game.GameName + ".jpg"))
+            {
+                PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING", string.Empty);
+            }
         }
 
         canDownloadContent = true;

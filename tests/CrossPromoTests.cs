@@ -18,20 +18,27 @@ public class CrossPromoTests
     private const string ListPath = "/GRAndroid/" + Scenes.CrossPromoTitleFile;
 
     // J11: the first start downloads the list and images; the next start picks a game, shows it, opens its store page.
+    // A refused entry whose image never downloads leaves the others showing and asks for nothing again.
     [Fact]
     public void DownloadedGamesAreShownOnTheNextStart()
     {
         using (LocalServer server = new LocalServer())
         {
             server.ServeGames(Game("SkyRacer", 1f, 1), "{\"GameName\": \"NoId\", \"Probability\": 0.5, \"Version\": 1}");
+            server.Files["/GRAndroid/images/FullScreenNoId.jpg"] = null;
             string device = TestKit.NewDevice();
             TestKit.Start();
-            RunUntil(() => File.Exists(Path.Combine(device, "FullScreenNoId.jpg")));
+            RunUntil(() => TestKit.Log.ToString().Contains("404 Not Found : FullScreenNoId.jpg"));
             Assert.True(File.Exists(Path.Combine(device, "IconSkyRacer.jpg")));
             Assert.Contains("CrossPromo: JSON Error : True:False:True:True", TestKit.Log.ToString());
 
+            server.Requests.Clear();
             GameHost.Stop();
             TestKit.Start();
+            RunUntil(() => server.Requests.Count == 1);
+            EngineHost.Run(1f);
+            Assert.Equal(new[] { ListPath }, server.Requests);
+            Assert.NotNull(GameObject.Find("CrossPromoFullScreen"));
             Assert.Contains("CrossPromo : parsing problem True :: False", TestKit.Log.ToString());
             Assert.Equal("id.SkyRacer", UnityEngine.Object.FindObjectOfType<CustomAdsManager>().GetButtonGameId());
             Assert.Equal(4, GameObject.Find("CrossPromoButton").GetComponent<Image>().sprite.texture.width);
