@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using static SceneKit;
 
 /// <summary>
-/// The crash and the end of a run (J4): the collision particles, AdAdapter (it adds the ad SDK's
+/// The crash and the end of a run: the collision particles, AdAdapter (it adds the ad SDK's
 /// components itself) and the continue screen with its countdown and buttons.
 /// </summary>
 public static partial class Scenes

@@ -7,7 +7,7 @@ public static partial class Scenes
     // The games list in the cross-promo folder: <CrossPromoLink>GRAndroid/<this>, images under images/.
     public const string CrossPromoTitleFile = "CrossPromoGames.json";
 
-    // J11 cross-promotion, J12 analytics and network (the tag manager comes from the Loading scene).
+    // Cross-promotion, analytics and network (the tag manager comes from the Loading scene).
     static partial void BuildCrossPromo(MainScene s)
     {
         GameObject trackerPrefab = Prefab("GAv4");

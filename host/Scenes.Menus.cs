@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
 
-// J10: the EULA, the language button, the settings (steering, vibrations, pad) and the debug menu.
+// The EULA, the language button, the settings (steering, vibrations, pad) and the debug menu.
 public static partial class Scenes
 {
     public const string EulaLink = "https://example.com/eula";
@@ -92,7 +92,7 @@ public static partial class Scenes
 
     private static void BuildDebugMenu()
     {
-        GameObject debugCanvas = UIObj("DebugCanvas", (GameObject)null);
+        GameObject debugCanvas = UIObj("DebugCanvas", null);
         debugCanvas.AddComponent<Canvas>();
         GameObject sectionNames = UIObj("LevelSectionNameHandler", debugCanvas);
         Label("levelSectionNames", sectionNames);

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
 
-// J13: the interface pieces where their screens use them: the reward banner and particles after a
+// The interface pieces where their screens use them: the reward banner and particles after a
 // paid coin pack, a world bought with coins or a ship bought in the store, the wobbling play
 // button, the banner's scale by screen ratio, the continue countdown's fill, and the track's
 // scrolling lane stripes and its materials. The run area places the falling pillars and the blocks that MeshActivator shows.

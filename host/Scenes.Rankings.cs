@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
 
-// J8 and J9: leaderboards, achievements and cloud save.
+// Leaderboards, achievements and cloud save.
 public static partial class Scenes
 {
     public static readonly string[] LeaderboardIds = { "leaderboard_cubus", "leaderboard_desertum", "leaderboard_sphaera" };

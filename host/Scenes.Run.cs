@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using static SceneKit;
 
 /// <summary>
-/// The run (J2, J3): the worlds and their track sections, the player and its ship, the camera,
+/// The run: the worlds and their track sections, the player and its ship, the camera,
 /// the HUD, the pickups and their pool, sounds. Later areas use the static fields below.
 /// </summary>
 public static partial class Scenes

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
 
-// J7: the premium coin shop (in-app purchases through the billing stand-in).
+// The premium coin shop (in-app purchases through the billing stand-in).
 public static partial class Scenes
 {
     public static readonly string[] CoinPackNames = { "Little Coins Pack", "Medium Coins Pack", "Big Coins Pack", "Mega Coins Pack" };

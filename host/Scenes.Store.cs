@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
 
-// J6: the ship store: ships on a rounded scroll, bought with coins with their upgrade levels, and
+// The ship store: ships on a rounded scroll, bought with coins with their upgrade levels, and
 // the pad's highlight moving between the store's buttons.
 public static partial class Scenes
 {

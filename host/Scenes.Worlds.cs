@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
 
-// J5: world select: the worlds on a scroll, buying them with coins, their places in the rankings.
+// World select: the worlds on a scroll, buying them with coins, their places in the rankings.
 public static partial class Scenes
 {
     public static readonly string[] WorldNames = { "CUBUS", "DESERTUM", "SPHAERA" };

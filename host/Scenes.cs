@@ -53,7 +53,7 @@ public static partial class Scenes
     private static void BuildMain()
     {
         MainScene s = new MainScene();
-        s.canvas = UIObj("Canvas", (GameObject)null);
+        s.canvas = UIObj("Canvas", null);
         s.canvas.AddComponent<Canvas>();
         s.menuScreen = Screen("MenuScreen", s.canvas, true);
         s.worldSelectionScreen = Screen("WorldSelectionScreen", s.canvas, true);
@@ -85,7 +85,7 @@ public static partial class Scenes
         BuildPieces(s);
     }
 
-    // Each area of the main scene, in its own file (J2-J13 of the jobs).
+    // Each area of the main scene, in its own file.
     static partial void BuildRun(MainScene s);
     static partial void BuildCrash(MainScene s);
     static partial void BuildWorlds(MainScene s);

@@ -39,7 +39,7 @@ public class CloudSaveTests
         return Serializer.SaveToString(save.worldsInfo) + Serializer.SaveToString(save.shipsInfo) + save.coins;
     }
 
-    // J9: the cloud save owns a world, the device has more coins: a conflict the player settles.
+    // The cloud save owns a world, the device has more coins: a conflict the player settles.
     [Fact]
     public void MixedCloudSaveBecomesAConflictAndChoosingCloudAppliesIt()
     {

@@ -46,7 +46,7 @@ public class CrashTests
         get { return GameObject.Find("ContinueScreen") != null; }
     }
 
-    // J4: a crash past 200 m short of the record offers a continue; the watched ad puts the
+    // A crash past 200 m short of the record offers a continue; the watched ad puts the
     // ship back a little behind and the run goes on; the next crash in that run ends it, and a
     // record not beaten stays.
     [Fact]

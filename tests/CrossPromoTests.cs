@@ -17,7 +17,7 @@ public class CrossPromoTests
 
     private const string ListPath = "/GRAndroid/" + Scenes.CrossPromoTitleFile;
 
-    // J11: the first start downloads the list and images; the next start picks a game, shows it, opens its store page.
+    // The first start downloads the list and images; the next start picks a game, shows it, opens its store page.
     // A refused entry whose image never downloads leaves the others showing and asks for nothing again.
     [Fact]
     public void DownloadedGamesAreShownOnTheNextStart()

@@ -3,7 +3,7 @@ using Xunit;
 
 public class LoadingTests
 {
-    // J1: offline, the country comes from the cached value; a country outside the container's
+    // Offline, the country comes from the cached value; a country outside the container's
     // list (and no package installed) goes to the main scene, one inside it to the ad scene,
     // whose end goes through Loading to the main scene.
     [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 public class MenusTests
 {
-    // J10: the EULA shows on a first start; read opens the link; accept closes it and signs in;
+    // The EULA shows on a first start; read opens the link; accept closes it and signs in;
     // the next start skips it and signs in by itself.
     [Fact]
     public void EulaShowsOnFirstStartAndAcceptSignsIn()
@@ -26,7 +26,7 @@ public class MenusTests
         Assert.Contains("LoginToRankings", TestKit.Log.ToString());
     }
 
-    // J10: the first start takes the system language; the button cycles to ES, wraps to EN, and the
+    // The first start takes the system language; the button cycles to ES, wraps to EN, and the
     // play label follows; a later start keeps the choice whatever the system language.
     [Fact]
     public void FirstStartTakesSystemLanguageAndTheButtonCyclesAndWraps()
@@ -48,7 +48,7 @@ public class MenusTests
             Assert.Null(GameObject.Find("PlayLabel_ES"));
 
             GameHost.Stop();
-        TestKit.Start();
+            TestKit.Start();
             Assert.Equal("EN", GameObject.Find("LanguageText").GetComponent<Text>().text);
         }
         finally
@@ -57,7 +57,7 @@ public class MenusTests
         }
     }
 
-    // J10: tilt chosen in the settings steers PlayerInput and touches do not; touch again turns it back.
+    // Tilt chosen in the settings steers PlayerInput and touches do not; touch again turns it back.
     [Fact]
     public void SteeringChoiceReachesPlayerInput()
     {
@@ -72,7 +72,7 @@ public class MenusTests
         Assert.Equal(-1f, input.GetSteerInput());
     }
 
-    // J10: vibrations on reach GameManager; a pad hides the options and puts back touch, vibrations
+    // Vibrations on reach GameManager; a pad hides the options and puts back touch, vibrations
     // off; after it the settings show touch, and tilt can be chosen again.
     [Fact]
     public void PadHidesOptionsAndTurnsThemBack()
@@ -138,7 +138,7 @@ public class MenusTests
         Assert.Null(GameObject.Find("Label_FR"));
     }
 
-    // J10 debug build: the menu toggles god mode (on from the start), credits and records, and resets.
+    // Debug build: the menu toggles god mode (on from the start), credits and records, and resets.
     [Fact]
     public void DebugMenuTogglesAndResets()
     {

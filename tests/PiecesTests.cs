@@ -11,7 +11,7 @@ public class PiecesTests
         return Scenes.RewardParticles.GetComponentsInChildren<CanvasParticles2>().Where(p => p.gameObject.activeSelf).ToArray();
     }
 
-    // J13: a paid pack slides the coin banner in from the left, rests it in the middle over the
+    // A paid pack slides the coin banner in from the left, rests it in the middle over the
     // dimmed screen and hides both at its end; the coins fly in batches of 4-5, a short random
     // pause apart.
     [Fact]

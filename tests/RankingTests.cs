@@ -28,7 +28,7 @@ public class RankingTests
         GameHost.Wait(2);
     }
 
-    // J8: accepting the EULA signs in; a record run is reported and unlocks the distance
+    // Accepting the EULA signs in; a record run is reported and unlocks the distance
     // achievement once.
     [Fact]
     public void SignInReportsRecordsAndUnlocksAchievementsOnce()

@@ -9,7 +9,7 @@ using Xunit;
 
 public class RemoteConfigTests
 {
-    // J12: the first start assigns an experiment from ExperimentWeights, later starts keep it;
+    // The first start assigns an experiment from ExperimentWeights, later starts keep it;
     // values come through Parameters and stay cached until a forced refresh; GA logs the session.
     [Fact]
     public void TheFirstStartAssignsAnExperimentAndValuesAreCached()

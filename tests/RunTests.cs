@@ -27,7 +27,7 @@ public class RunTests
         return Scenes.player.GetComponent<PlayerEnergy>().GetEnergyAmount();
     }
 
-    // J2: the run goes forward in the chosen world, touch halves move it sideways, the track is
+    // The run goes forward in the chosen world, touch halves move it sideways, the track is
     // laid ahead with pickups on it.
     [Fact]
     public void RunMovesShipWithTouchAndLaysSectionsWithPickups()
@@ -53,7 +53,7 @@ public class RunTests
         Assert.Contains("[run] distance 20 m", TestKit.Log.ToString());
     }
 
-    // J3: a coin adds its value times the multiplier, a multiplier pickup raises it, energy
+    // A coin adds its value times the multiplier, a multiplier pickup raises it, energy
     // refills the tank; each pickup goes back to the pool.
     [Fact]
     public void PickupsChangeCreditsMultiplierAndEnergy()

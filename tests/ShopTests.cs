@@ -12,7 +12,7 @@ public class ShopTests
         return popup != null && popup.activeInHierarchy;
     }
 
-    // J7: signed in, a paid pack credits its coins once, is consumed, logged and answered.
+    // Signed in, a paid pack credits its coins once, is consumed, logged and answered.
     [Fact]
     public void PaidPackCreditsItsCoinsOnce()
     {

@@ -15,7 +15,7 @@ public class StoreTests
         return count;
     }
 
-    // J6: Scout (tapped to the centre, the finger moving a few pixels) is bought, then one Battery level (its bar fills a slice);
+    // Scout (tapped to the centre, the finger moving a few pixels) is bought, then one Battery level (its bar fills a slice);
     // the next level is refused with no coins left; leaving the store selects Scout, whose model
     // and Battery level reach the run.
     [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 public class WorldsTests
 {
-    // J5: on world select, DESERTUM (tapped to the centre) is refused one coin short, then bought
+    // On world select, DESERTUM (tapped to the centre) is refused one coin short, then bought
     // with exactly its price, which shows the world reward, and is still bought after a restart.
     [Fact]
     public void BuyingAWorldNeedsItsPriceAndIsKept()
