@@ -32,10 +32,10 @@ public class GraphicObjectsRotator : MonoBehaviour
     {
         originalRotation = new List<Vector3>();
 
-        foreach (GameObject gameObject in objectsToRotate)
+        foreach (GameObject objectToRotate in objectsToRotate)
         {
             // Kept in the same order as objectsToRotate; Reset and Rotate index both lists with i.
-            originalRotation.Add(gameObject.transform.localRotation.eulerAngles);
+            originalRotation.Add(objectToRotate.transform.localRotation.eulerAngles);
         }
 
     }

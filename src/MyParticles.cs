@@ -68,10 +68,10 @@ public class MyParticles : MonoBehaviour {
 
     IEnumerator Spawning(int number)
     {
-        bool stopSpawning = true;
+        bool keepSpawning = true;
 
         int counter = 0;
-        while (number > 0 && stopSpawning)
+        while (number > 0 && keepSpawning)
         {
             // With ints the upper bound is excluded, so each batch tries 4 or 5 particles.
             int coinsNumber = Random.Range(4, 6);
@@ -91,7 +91,7 @@ public class MyParticles : MonoBehaviour {
                 // Ends once every particle has been shown, even if number has not reached zero.
                 if (counter >= particles.Count)
                 {
-                    stopSpawning = false;
+                    keepSpawning = false;
                     break;
                 }
             }

@@ -32,9 +32,9 @@ public class PadButtonShipStore : MonoBehaviour {
         if (id != 1 && id != 2 && id != 3)
         {
             var shopInteraction = FindParentShipStore<ShipStoreInteraction>().gameObject;
-            var Lol = shopInteraction.GetComponent<ShipStoreVisual>();
+            var shipStoreVisual = shopInteraction.GetComponent<ShipStoreVisual>();
 
-            this.id += (int)Lol.shipEnum*10+7;
+            this.id += (int)shipStoreVisual.shipEnum*10+7;
         }
 
         // If the slot is taken, the id moves forward by 2, then by 2 again, and the last try

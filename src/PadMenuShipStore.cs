@@ -108,11 +108,11 @@ public class PadMenuShipStore : MonoBehaviour {
     {
         int output = 0;
 
-        int XInput = GetSingleInput(padController.getAnalog(ControllerAnalogs.LEFTY));
+        int leftStickInput = GetSingleInput(padController.getAnalog(ControllerAnalogs.LEFTY));
 
-        int YInput = GetSingleInput(padController.getAnalog(ControllerAnalogs.RIGHTY));
+        int rightStickInput = GetSingleInput(padController.getAnalog(ControllerAnalogs.RIGHTY));
         
-        output = XInput+YInput;
+        output = leftStickInput+rightStickInput;
 
         return output;
     }

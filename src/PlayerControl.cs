@@ -113,7 +113,7 @@ public class PlayerControl : MonoBehaviour
             Destroy(shipModel);
         }
 
-        shipModel = Instantiate(shipPrefab, transform.position, transform.rotation) as GameObject;
+        shipModel = Instantiate(shipPrefab, transform.position, transform.rotation);
         shipModel.transform.parent = transform;
 
         playerCrash.SetShipParticlesColor(this.shipModel);
@@ -202,9 +202,8 @@ public class PlayerControl : MonoBehaviour
     private void Rotate()
     {
         float tempTiltAngle = -visualPressTime * tiltAngle * energyFactor;
-        float tempTiltSpeed = tiltSpeed;
 
-        horizontalTilt = Mathf.Lerp(horizontalTilt, tempTiltAngle, tempTiltSpeed * Time.deltaTime * PowerupManager.GetSharpTurnMultiplier());
+        horizontalTilt = Mathf.Lerp(horizontalTilt, tempTiltAngle, tiltSpeed * Time.deltaTime * PowerupManager.GetSharpTurnMultiplier());
         // Multiplying every step keeps the lean at zero while the start ramp holds inputMultiplier
         // at 0.
         horizontalTilt *= inputMultiplier;
@@ -219,7 +218,7 @@ public class PlayerControl : MonoBehaviour
 
     private void FixedUpdate()
     {
-        int touch_one = padC.PadCount();
+        int padCount = padC.PadCount();
        
         // energyFactor is energy over the low threshold, empty × lowEnergyPercentage / 100,
         // clamped to 0..1 by Lerp. With empty 0.2, percentage 50 and energy 0.05, that is 0.05 /
@@ -230,7 +229,7 @@ public class PlayerControl : MonoBehaviour
 
         // Tilt input feeds pressTime directly. Touch and pad input are eased at
         // timeRisesMultiplier per second.
-        if ((int)PlayerPrefs.GetFloat("Steering", (float)PlayerInput.TOUCH_INPUT) == PlayerInput.ACCELEROMATR_INPUT)
+        if ((int)PlayerPrefs.GetFloat("Steering", PlayerInput.TOUCH_INPUT) == PlayerInput.ACCELEROMATR_INPUT)
         {
             pressTime = touch;
         }
@@ -244,7 +243,7 @@ public class PlayerControl : MonoBehaviour
         visualPressTime = Mathf.Lerp(visualPressTime, touch, timeRisesMultiplier * Time.deltaTime);
 
         // When the pad was the last device used, a second, faster ease at rate 15 is added on top.
-        if (touch_one > 0 && padC.wasPadControllerLast)
+        if (padCount > 0 && padC.wasPadControllerLast)
         {
             pressTime = Mathf.Lerp(pressTime, touch, 15 * Time.deltaTime);
             pressTime = Mathf.Approximately(pressTime, 0) ? 0 : pressTime;

@@ -36,8 +36,8 @@ public class ProgressBar : MonoBehaviour {
 			// The shadow is spawned first so the visible slice drawn after it sits on top.
 			GameObject shadowObj = SpawnSlice(offset - 2, 2);
 			shadowObj.GetComponent<Image>().color = lockedColor;
-			float splith = 1.1f;
-			shadowObj.transform.localScale = new Vector3(splith, splith, splith);
+			float shadowScale = 1.1f;
+			shadowObj.transform.localScale = new Vector3(shadowScale, shadowScale, shadowScale);
 
 			GameObject slice = SpawnSlice(offset, 0);
 			sliceList.Add(slice.GetComponent<Image>());
