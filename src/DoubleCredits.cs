@@ -7,25 +7,25 @@ public class DoubleCredits : Powerup
 	{
         switch (PlayerPrefsAdapter.Language)
         {
-            case 0://"en":
+            case (int)LanguageManager.Language.EN:
                 infoText = "Coin Multiplier";
                 break;
-            case 1://"cn":
+            case (int)LanguageManager.Language.CN:
                 infoText = "硬币倍增";
                 break;
-            case 2://"fr":
+            case (int)LanguageManager.Language.FR:
                 infoText = "MULTIPLICATEUR DE PIÈCES";
                 break;
-            case 3://"ge":
+            case (int)LanguageManager.Language.DE:
                 infoText = "MÜNZEN VERVIELFACHER";
                 break;
-            case 4://"kr":
+            case (int)LanguageManager.Language.KR:
                 infoText = "코인 증폭기";
                 break;
-            case 5://"pl":
+            case (int)LanguageManager.Language.PL:
                 infoText = "MNOŻNIK MONET";
                 break;
-            case 6://"ssp":
+            case (int)LanguageManager.Language.ES:
                 infoText = "Multiplicador de monedas";
                 break;
             default:

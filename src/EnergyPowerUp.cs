@@ -7,25 +7,25 @@ public class EnergyPowerUp : Powerup
 	{
         switch (PlayerPrefsAdapter.Language)
         {
-            case 0://"en":
+            case (int)LanguageManager.Language.EN:
                 infoText = "Energy restored!";
                 break;
-            case 1://"cn":
+            case (int)LanguageManager.Language.CN:
                 infoText = "能量恢复!";
                 break;
-            case 2://"fr":
+            case (int)LanguageManager.Language.FR:
                 infoText = "ENERGIE RESTAURÉE!";
                 break;
-            case 3://"ge":
+            case (int)LanguageManager.Language.DE:
                 infoText = "ENERGIE WIEDERHERGESTELLT!";
                 break;
-            case 4://"kr":
+            case (int)LanguageManager.Language.KR:
                 infoText = "복원된 에너지!";
                 break;
-            case 5://"pl":
+            case (int)LanguageManager.Language.PL:
                 infoText = "ENERGIA PRZYWRÓCONA!";
                 break;
-            case 6://"ssp":
+            case (int)LanguageManager.Language.ES:
                 infoText = "ENERGÍA RESTAURADA!";
                 break;
             default:

@@ -15,7 +15,7 @@ public class GoogleAnalytics : Singleton<GoogleAnalytics>
     {
         base.Awakened();
 
-        GameObject googleAnalyticsGameObject = (GameObject)Instantiate(m_analyticsPrefab);
+        GameObject googleAnalyticsGameObject = Instantiate(m_analyticsPrefab);
         googleAnalyticsGameObject.transform.SetParent(this.transform);
 
         p_googleAnalytics = googleAnalyticsGameObject.GetComponent<GoogleAnalyticsV4>();

@@ -171,7 +171,7 @@ public class IOSGameCenter : MonoBehaviour, IRanking {
             // progress for this achievement is ever sent.
             if(!PlayerPrefs.HasKey( "__UNLOCKED_" + achievementId))
             { 
-                Social.ReportProgress(achievementId, (float)(finalProgress * 100f), (bool success) => {
+                Social.ReportProgress(achievementId, finalProgress * 100f, (bool success) => {
                     // handle success or failure
                     Debug.Log("Achievement incremented status: " + success);
                     if (success && finalProgress >= 1f)
@@ -360,9 +360,6 @@ public class IOSGameCenter : MonoBehaviour, IRanking {
 
     private void OnPlayerScoreUpdated(bool success, ILeaderboard leaderboard){
         Debug.Log("A33");
-        // This value is computed but never read. The rank check below repeats the test for each
-        // mapping.
-        bool isUserNotFound = leaderboard.localUserScore.rank == -1; //No score in Game Center
         
         for (int i = 0; i < m_leaderboardMapping.Count; i++)
         {   

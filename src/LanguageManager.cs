@@ -66,7 +66,7 @@ public class LanguageManager : MonoBehaviour
 		// on the values running 0 to n-1.
 		if (PlayerPrefsAdapter.Language + 1 >= System.Enum.GetNames(typeof(Language)).Length)
         {
-            PlayerPrefsAdapter.Language = 0;
+            PlayerPrefsAdapter.Language = (int)Language.EN;
         }
         else
         {

@@ -129,7 +129,7 @@ public class LevelManager : MonoBehaviour
         GameObject section = freeSections.Find(x => prefabOfSection[x] == prefab);
         if (section == null)
         {
-            section = Instantiate(prefab) as GameObject;
+            section = Instantiate(prefab);
             section.transform.parent = transform;
             prefabOfSection.Add(section, prefab);
         }

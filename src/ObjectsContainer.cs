@@ -38,7 +38,7 @@ public class ObjectsContainer {
 
 	private void fill(){
 		for (int i = 0; i < defaultObjectsCopy; i++) {
-			objects.Add (Object.Instantiate (prefab, Vector3.zero, Quaternion.identity) as GameObject);
+			objects.Add (Object.Instantiate (prefab, Vector3.zero, Quaternion.identity));
 			objects [i].transform.parent = deactiveObjectsContainer;
 			objects [i].SetActive (false);
 		}
@@ -73,7 +73,7 @@ public class ObjectsContainer {
 		}
 		// With nothing free, a new copy is added at the scene root rather than under
 		// activeObjectsContainer.
-		objects.Add (Object.Instantiate (prefab, Vector3.zero, Quaternion.identity) as GameObject);
+		objects.Add (Object.Instantiate (prefab, Vector3.zero, Quaternion.identity));
 		return objects [objects.Count - 1];
 	}
 }

@@ -27,7 +27,7 @@ public class PadDetector : MonoBehaviour
         {
             // Saved values are floats truncated to int. Click fires only while steering differs
             // from touch input or vibration is nonzero.
-            if ((int)PlayerPrefs.GetFloat(STEERING, (float)PlayerInput.TOUCH_INPUT) != PlayerInput.TOUCH_INPUT)
+            if ((int)PlayerPrefs.GetFloat(STEERING, PlayerInput.TOUCH_INPUT) != PlayerInput.TOUCH_INPUT)
             {
                 steeringButton.Click();
             }

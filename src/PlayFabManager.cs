@@ -40,7 +40,6 @@ public class PlayFabManager : MonoBehaviour
     {
         get
         {
-            bool isDebugBuild = Debug.isDebugBuild;
             return Parameters.CrossPromoLink + GAME_NAME + platformID + "/";
         }
     }
@@ -194,7 +193,6 @@ public class PlayFabManager : MonoBehaviour
     {
         var error = fileRequest.p_errorMessage;
         var isOK = fileRequest.p_error == HttpRequest.RequestError.NONE;
-        var theError = fileRequest.p_error;
         // The queue head is always removed, even on failure. A failed image is not retried in this
         // run.
         var downloadedImageName = imagesFileNameToDownload[0];
@@ -223,7 +221,6 @@ public class PlayFabManager : MonoBehaviour
 
         if (!isOK)
         {
-            theError = HttpRequest.RequestError.OTHER;
             Debug.LogWarning(error + " : " + downloadedImageName);
             // For an image of a listed game the stored list is dropped, so the next run compares
             // against nothing and queues the failed image again.

@@ -41,7 +41,7 @@ public class PlayerCrash : MonoBehaviour
                 // The colour is set on the source system before instantiating, so each copy starts
                 // with it.
                 collisionParticles.startColor = shipColors[i];
-                GameObject t = Instantiate(collisionParticles.gameObject, halfWay, Quaternion.identity) as GameObject;
+                GameObject t = Instantiate(collisionParticles.gameObject, halfWay, Quaternion.identity);
                 Destroy(t, 6);
             }
         }

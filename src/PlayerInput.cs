@@ -115,8 +115,7 @@ public class PlayerInput : MonoBehaviour
     {
         if (Input.touchPressureSupported)
         {
-            int tempInputType = (int)PlayerPrefs.GetFloat("Steering", (float)TOUCH_INPUT);
-            if (tempInputType == TOUCH_INPUT)
+            if ((int)PlayerPrefs.GetFloat("Steering", TOUCH_INPUT) == TOUCH_INPUT)
             {
                 float sens = GetSteerInput();
                 foreach (Touch t in Input.touches)
@@ -147,8 +146,7 @@ public class PlayerInput : MonoBehaviour
     /// </summary>
     public float GetSteerInput()
     {
-        int tempInputType = (int)PlayerPrefs.GetFloat("Steering", (float)TOUCH_INPUT);
-        if (tempInputType == TOUCH_INPUT)
+        if ((int)PlayerPrefs.GetFloat("Steering", TOUCH_INPUT) == TOUCH_INPUT)
         {
             touch = mobileInput();
             switchToPad();

@@ -41,8 +41,7 @@ public class RankingVisual : MonoBehaviour {
 		if(actualWorldItemInfo == null || closestItem.worldID != actualWorldItemInfo.worldID){
 			actualWorldItemInfo = GameManager.WorldsInfo.GetWorldItemInfo(closestItem.worldID);
 
-			WorldItemInteraction tempItem = worldSelectManager.GetWorldItemInteraction(actualWorldItemInfo.worldID);
-			choosedWorldID = tempItem.worldID;
+			choosedWorldID = worldSelectManager.GetWorldItemInteraction(actualWorldItemInfo.worldID).worldID;
 		}
 
 		// Hidden for unbought worlds, and when the player is not signed in.

@@ -37,8 +37,7 @@ public class RatioScaler : MonoBehaviour {
 
 		// Not clamped. Screens wider than 16:9 go negative here, though the Lerp in Start clamps
 		// it.
-		float factor = (screenGap/gap);
-		ratioFactor = factor;
+		ratioFactor = screenGap/gap;
 	}
 
 }

@@ -90,7 +90,7 @@ public class ScrollAreaInput : MonoBehaviour {
 		foreach(RectTransform ignoreRect in ignoreList){
 			// The camera is read from the canvas object; each ignore rect is tested against the
 			// release point only.
-			if(RectTransformUtility.RectangleContainsScreenPoint(ignoreRect, endPosition, ((Component)canvas).GetComponent<Camera>())){
+			if(RectTransformUtility.RectangleContainsScreenPoint(ignoreRect, endPosition, canvas.GetComponent<Camera>())){
 				intersect = true;
 				return intersect;
 			}

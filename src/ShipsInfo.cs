@@ -38,9 +38,9 @@ public class ShipsInfo
         ShipsInfo shipsInfo = new ShipsInfo();
         foreach (ShipEnum ship in Enum.GetValues(typeof(ShipEnum)))
         {
-            shipsInfo.shipItemInfoList.Add(new ShipItemInfo(ship, (int)ship == 0));
+            shipsInfo.shipItemInfoList.Add(new ShipItemInfo(ship, ship == ShipEnum.Starter));
         }
-        shipsInfo.selectedShip = (ShipEnum)0;
+        shipsInfo.selectedShip = ShipEnum.Starter;
         return shipsInfo;
     }
 
